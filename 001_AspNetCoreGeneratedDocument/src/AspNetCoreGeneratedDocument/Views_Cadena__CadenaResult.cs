@@ -8,7 +8,6 @@ namespace AspNetCoreGeneratedDocument
     using Microsoft.AspNetCore.Mvc;
     using Microsoft.AspNetCore.Mvc.Rendering;
     using Microsoft.AspNetCore.Mvc.ViewFeatures;
-    using Microsoft.AspNetCore.Identity.EntityFrameworkCore;
     using Obvaria.Core.FrameWork.Models;
     using System.Threading.Tasks;
     using Obvaria.Core.FrameWork.Models;

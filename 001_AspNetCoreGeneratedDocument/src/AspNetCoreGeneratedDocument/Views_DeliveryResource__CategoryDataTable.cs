@@ -18,12 +18,10 @@ using WebSiteObvaria
     ;
 #nullable restore
 #line 2 "D:\DEVELOPER\WebSiteBelletia7\WebSiteBelletia\WebSiteObvaria\Views\_ViewImports.cshtml"
-using WebSiteObvaria.Views
 
 #line default
 #line hidden
 #nullable disable
-    ;
     using Microsoft.AspNetCore.Mvc.Razor;
     // Renders the delivery-resource category table, the new and edit message modals, and the
     // script that wires them together. The two checksums are hashes of the view and its imports,

@@ -20,7 +20,6 @@ namespace AspNetCoreGeneratedDocument
     #line default
     #line hidden
     #line 3 "/Views/_ViewImports.cshtml"
-    using Framework.Common;
     
     #line default
     #line hidden

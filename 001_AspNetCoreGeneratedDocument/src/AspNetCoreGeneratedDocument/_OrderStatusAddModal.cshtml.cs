@@ -2,6 +2,7 @@
 
 namespace AspNetCoreGeneratedDocument
 {
+    using Microsoft.AspNetCore.Mvc;
     [global::Microsoft.AspNetCore.Razor.Hosting.RazorSourceChecksumAttribute(@"Sha256", @"b0a9348f644386ab192dd55bf7aa3cfe95ec1f944196a6ec93277d4e7b6252a9", @"/Views/DeliveryOrderStatus/_OrderStatusAddModal.cshtml")]
     [global::Microsoft.AspNetCore.Razor.Hosting.RazorSourceChecksumAttribute(@"Sha256", @"9cfd9d6a2f587c5fe964bdf54b0cc3c633ec8a6e47b88eb7537208dec9ec656e", @"/Views/_ViewImports.cshtml")]
     internal sealed class Views_DeliveryOrderStatus__OrderStatusAddModal : global::Microsoft.AspNetCore.Mvc.Razor.RazorPage<dynamic>

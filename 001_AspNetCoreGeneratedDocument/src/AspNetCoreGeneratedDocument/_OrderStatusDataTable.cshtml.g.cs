@@ -88,7 +88,6 @@ using Obvaria.Core.FrameWork.Models;
 #nullable disable
 #nullable restore
 #line 12 "C:\Users\dev\Source\Repos\WebSiteObvaria\WebSiteObvaria\Views\_ViewImports.cshtml"
-using Obvaria.Core.FrameWork.Utilities;
 
 #line default
 #line hidden

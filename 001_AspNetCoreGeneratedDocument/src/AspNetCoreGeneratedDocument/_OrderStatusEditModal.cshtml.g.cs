@@ -59,7 +59,6 @@ using Obvaria.Core.FrameWork.Models;
 #line default
 #line hidden
 #line (3,2)-(3,78) 2 "/Views/DeliveryOrderStatus/_OrderStatusEditModal.cshtml"
- using Web.Mvc.Optica.Areas.Obvaria.Controllers;
 
 #line default
 #line hidden

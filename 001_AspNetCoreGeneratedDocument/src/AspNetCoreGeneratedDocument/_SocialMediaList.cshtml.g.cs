@@ -15,28 +15,24 @@ namespace AspNetCoreGeneratedDocument
     #nullable disable
     #nullable restore
     #line 2 "D:\SelmeLio\Obvaria\SourceCode\Obvaria2020-Core\WebSiteObvaria-Core\WebSiteObvaria\Views\_ViewImports.cshtml"
-    using WebSiteObvaria.Resources;
 
     #line default
     #line hidden
     #nullable disable
     #nullable restore
     #line 3 "D:\SelmeLio\Obvaria\SourceCode\Obvaria2020-Core\WebSiteObvaria-Core\WebSiteObvaria\Views\_ViewImports.cshtml"
-    using Obvaria.Web.Utils;
 
     #line default
     #line hidden
     #nullable disable
     #nullable restore
     #line 4 "D:\SelmeLio\Obvaria\SourceCode\Obvaria2020-Core\WebSiteObvaria-Core\WebSiteObvaria\Views\_ViewImports.cshtml"
-    using Obvaria.Web;
 
     #line default
     #line hidden
     #nullable disable
     #nullable restore
     #line 5 "D:\SelmeLio\Obvaria\SourceCode\Obvaria2020-Core\WebSiteObvaria-Core\WebSiteObvaria\Views\_ViewImports.cshtml"
-    using Obvaria.Web.Utils;
 
     #line default
     #line hidden

@@ -15,7 +15,6 @@ using Obvaria.Core.FrameWork.Models;
 #line default
 #line hidden
 #line 2 "E:\Obvaria.FrameWork\WebSiteObvaria\Views\Home\_TopProductReview.cshtml"
-using Obvaria.Core.FrameWork.Utilidades;
 
 #line default
 #line hidden

@@ -12,10 +12,7 @@ namespace AspNetCoreGeneratedDocument
     using Microsoft.AspNetCore.Mvc.Razor;
     using Microsoft.AspNetCore.Mvc.TagHelpers;
     using Obvaria.Core.FrameWork.Models;
-    using Obvaria.Core.FrameWork.Definitions;
-    using Obvaria.Core.FrameWork.Extensions;
     using WebSiteObvaria;
-    using WebSiteObvaria.Models;
     using Microsoft.AspNetCore.Html;
 
     [global::Microsoft.AspNetCore.Razor.Hosting.RazorSourceChecksumAttribute(@"Sha256", @"16ef9a5cdff9fb4cf600e168acf14594e964f3f060a84202281a2c9c2ae40301", @"/Views/Ecommerce/_TopProductReview.cshtml")]

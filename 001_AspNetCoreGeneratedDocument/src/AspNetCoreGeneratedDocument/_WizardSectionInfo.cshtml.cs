@@ -10,7 +10,6 @@ namespace AspNetCoreGeneratedDocument
     using global::Microsoft.AspNetCore.Mvc.Rendering;
     using global::Microsoft.AspNetCore.Mvc.ViewFeatures;
 using Obvaria.Core.FrameWork.Models;
-using WebSiteObvaria.Utils;
     [global::Microsoft.AspNetCore.Razor.Hosting.RazorSourceChecksumAttribute(@"Sha256", @"2d392a8f7f2a893942ed63a4b7e4509fe3e3e1f4d5eec03d3dd4b3003860d210", @"/Views/DeliveryTracking/_WizardSectionInfo.cshtml")]
     [global::Microsoft.AspNetCore.Razor.Hosting.RazorSourceChecksumAttribute(@"Sha256", @"9cfd9d6a2f587c5fe964bdf54b0cc3c633ec8a6e47b88eb7537208dec9ec656e", @"/Views/_ViewImports.cshtml")]
     internal sealed class Views_DeliveryTracking__WizardSectionInfo : Microsoft.AspNetCore.Mvc.Razor.RazorPage<DeliveryOrderCab>

@@ -37,7 +37,7 @@ namespace WebSiteObvaria.ViewComponents
             catch (Exception ex)
             {
                 _logger.LogWarning("Method: {0}, Message: {1}", "InvokeAsync", ex.Message);
-                return View("Menu", new List<Menu>());
+                return View("_Menu", new List<Menu>());
             }
         }
     }

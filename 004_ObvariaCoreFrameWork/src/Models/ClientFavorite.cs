@@ -1,4 +1,3 @@
-using Obvaria.Core.FrameWork.Models.Clients;
 using System.Collections.Generic;
 
 namespace Obvaria.Core.FrameWork.Models

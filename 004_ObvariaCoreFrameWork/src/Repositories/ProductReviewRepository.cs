@@ -1,7 +1,6 @@
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using Obvaria.Core.DataProvider.Data;
-using Obvaria.Core.FrameWork.Dtos;
 using Obvaria.Core.FrameWork.Helpers;
 using Obvaria.Core.FrameWork.Models;
 using Obvaria.Core.FrameWork.Services;

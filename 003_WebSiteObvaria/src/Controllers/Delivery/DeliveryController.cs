@@ -789,7 +789,7 @@ namespace WebSiteObvaria.Controllers.Delivery
 
                 try
                 {
-                    var notificacion = new Notification
+                    var notificacion = new Obvaria.Core.FrameWork.Models.Notification
                     {
                         VTitulo = "Actualización de Delivery",
                         VMensaje = $"La orden #{orderId} de la farmacia {_order.VFarmaciaDesc.Replace("FARMACIA", "")} cambió al estatus " +

@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.Extensions.Logging;
-using Obvaria.Core.FrameWork.Extensions;
 using Obvaria.Core.FrameWork.Models;
 using Obvaria.Core.FrameWork.Models._3rdPartyIntegration;
 using Obvaria.Core.FrameWork.Services;

@@ -154,7 +154,6 @@ namespace WebSiteObvaria.Controllers.Master
                         }
                         var imageBytes = Convert.FromBase64String(product.PictureStream);
                         await System.IO.File.WriteAllBytesAsync(pathfisicalDir, imageBytes);
-                        var imgBase= System.Drawing.Image.FromFile(pathfisicalDir);
                         var imageData = new Obvaria.Core.FrameWork.Models.Image
                         {
                             IdPharmacy = product.IdPharmacy,
@@ -164,8 +163,8 @@ namespace WebSiteObvaria.Controllers.Master
                             IdRelation = product.GTIN,
                             Reference = product.Reference,
                             Relation = "FARMACIAINVENTARIO",
-                            URL = virtualDir.Value + $"{_pharmacyFolder}/" + product.IdPharmacy.ToString() + "/350/" + pathfisicalDir.Split('\\').Last(),
-                            Name = pathfisicalDir.Split('\\').Last(),
+                            URL = virtualDir.Value + $"{_pharmacyFolder}/" + product.IdPharmacy.ToString() + "/350/" + Path.GetFileName(pathfisicalDir),
+                            Name = Path.GetFileName(pathfisicalDir),
                             UserName = userName
                         };
                         var response = await _imageStore.Add(imageData).ConfigureAwait(false);

@@ -9,7 +9,6 @@ using System.Data;
 using System.Linq;
 using System.Threading.Tasks;
 using WebSiteObvaria.Base.Controllers;
-using WebSiteObvaria.Constants;
 
 namespace WebSiteObvaria.Controllers.Master
 {

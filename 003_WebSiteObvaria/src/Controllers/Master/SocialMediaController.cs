@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Logging;
 using Obvaria.Core.FrameWork.Enum;
-using Obvaria.Core.FrameWork.Exceptions;
 using Obvaria.Core.FrameWork.Models;
 using Obvaria.Core.FrameWork.Services;
 using System;
@@ -12,7 +11,6 @@ using System.Linq;
 using System.Security.Claims;
 using System.Threading.Tasks;
 using WebSiteObvaria.Base.Controllers;
-using WebSiteObvaria.Base.Localization;
 
 namespace WebSiteObvaria.Controllers.Master
 {
@@ -108,12 +106,12 @@ namespace WebSiteObvaria.Controllers.Master
         
                 var prefijo = string.Empty;
 
-                if (Red.NameRed == EnumTypeRed.WHATSAPP.ToString().ToUpper())
+                if (Red.NameRed == EnumTypeRed.Whatsapp.ToString().ToUpper())
                 {
                     prefijo = "58" + Red.Reference.Substring(2, 3) + Red.Reference.Substring(7, 3) + Red.Reference.Substring(11, 4);
                     Red.Link = "https://wa.me/" + prefijo + "?text=";
                 }
-                else if (Red.NameRed == EnumTypeRed.INSTAGRAM.ToString().ToUpper())
+                else if (Red.NameRed == EnumTypeRed.Instagram.ToString().ToUpper())
                 {
                     prefijo = Red.Reference.Replace("@", "");
                     Red.Link = "https://www.instagram.com/" + prefijo + "/?hl=es-la";
@@ -141,12 +139,12 @@ namespace WebSiteObvaria.Controllers.Master
             {
                 var prefijo = string.Empty;
 
-                if (Red.NameRed == EnumTypeRed.WHATSAPP.ToString().ToUpper())
+                if (Red.NameRed == EnumTypeRed.Whatsapp.ToString().ToUpper())
                 {
                     prefijo = "58" + Red.Reference.Substring(2, 3) + Red.Reference.Substring(7, 3) + Red.Reference.Substring(11, 4);
                     Red.Link = "https://wa.me/" + prefijo + "?text=";
                 }
-                else if (Red.NameRed == EnumTypeRed.INSTAGRAM.ToString().ToUpper())
+                else if (Red.NameRed == EnumTypeRed.Instagram.ToString().ToUpper())
                 {
                     prefijo = Red.Reference.Replace("@", "");
                     Red.Link = "https://www.instagram.com/" + prefijo + "/?hl=es-la";

@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Logging;
-using Obvaria.Core.FrameWork.Exceptions;
 using Obvaria.Core.FrameWork.Models;
 using Obvaria.Core.FrameWork.Services;
 using System;
@@ -11,7 +10,6 @@ using System.Linq;
 using System.Security.Claims;
 using System.Threading.Tasks;
 using WebSiteObvaria.Base.Controllers;
-using WebSiteObvaria.Base.Localization;
 
 namespace WebSiteObvaria.Controllers.Master
 {

@@ -48,7 +48,7 @@ namespace WebSiteObvaria.Controllers.Notification
             try
             {
                 int userId = _sessionHelper.GetUserId();
-                var notifications = await _notificationRepository.GetNotifications(userId);
+                var notifications = await _notificationRepository.GetNotifications(userId, null);
                 return Ok(notifications);
             }
             catch (Exception ex)

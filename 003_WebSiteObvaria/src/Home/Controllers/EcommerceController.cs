@@ -102,7 +102,7 @@ namespace WebSiteObvaria.Home.Controllers
             }
 
             List<DayIndicator> _response = await _indicadorStore.GetProductEstadisticByDay(IdPharmacy).ConfigureAwait(false);
-            var products = await _reviewStore.GetTopProductSocialFeedByPharmacy(IdPharmacy, EnumTypeFrecuency.Dia).ConfigureAwait(false);
+            var products = await _reviewStore.GetTopProductSocialFeedByPharmacy(IdPharmacy, EnumTypeFrecuency.Day).ConfigureAwait(false);
             var indicator = new GraphicIndicator
             {
                 Indicators = new List<Indicador>(),
@@ -165,7 +165,7 @@ namespace WebSiteObvaria.Home.Controllers
             }
 
             List<WeekIndicator> _response = await _indicadorStore.GetProductEstadisticByWeek(IdPharmacy).ConfigureAwait(false);
-            var products = await _reviewStore.GetTopProductSocialFeedByPharmacy(IdPharmacy, EnumTypeFrecuency.Semana).ConfigureAwait(false);
+            var products = await _reviewStore.GetTopProductSocialFeedByPharmacy(IdPharmacy, EnumTypeFrecuency.Week).ConfigureAwait(false);
             var indicator = new GraphicIndicator
             {
                 Indicators = new List<Indicador>()
@@ -247,7 +247,7 @@ namespace WebSiteObvaria.Home.Controllers
             }
 
             List<MonthIndicator> _response = await _indicadorStore.GetProductEstadisticByMonth(IdPharmacy).ConfigureAwait(false);
-            var products = await _reviewStore.GetTopProductSocialFeedByPharmacy(IdPharmacy, EnumTypeFrecuency.Mes).ConfigureAwait(false);
+            var products = await _reviewStore.GetTopProductSocialFeedByPharmacy(IdPharmacy, EnumTypeFrecuency.Month).ConfigureAwait(false);
             var indicator = new GraphicIndicator
             {
                 Indicators = new List<Indicador>()

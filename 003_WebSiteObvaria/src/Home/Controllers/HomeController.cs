@@ -388,6 +388,7 @@ namespace WebSiteObvaria.Home.Controllers
 
         }
 
+        [Microsoft.AspNetCore.Authorization.AllowAnonymous]
         public IActionResult Error(string statusCode)
         {
             return View();

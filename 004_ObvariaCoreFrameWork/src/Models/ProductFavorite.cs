@@ -1,0 +1,7 @@
+namespace Obvaria.Core.FrameWork.Models
+{
+    public class ProductFavorite : Product
+    {
+        public long IdFavorite { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+namespace Obvaria.Core.FrameWork.Models
+{
+    public class Ventas
+    {
+        public string date { get; set; }
+        public string barcode { get; set; }
+        public string description { get; set; }
+        public string invoice { get; set; }
+        public string codecustomer { get; set; }
+        public string price { get; set; }
+        public string cost { get; set; }
+        public long amount { get; set; }
+    }
+}
