@@ -2,7 +2,8 @@
 // - the SendGrid mail API (POST /v3/mail/send): each mail it gets is written as a text file to the
 //   folder stubs/mail (setting "MailFolder");
 // - the Odoo pharmacy API (POST /pharmacy, header X-API-KEY): checks the key (setting
-//   "OdooApiKey"), gives each pharmacy an id and keeps it in memory.
+//   "OdooApiKey"), gives each pharmacy an id and keeps it in memory; it answers in the
+//   PascalCase shape ApiPharmacyResponse reads: { Message, Data: { Pharmacy: { Id, ... } }, Error }.
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using System;
@@ -38,7 +39,7 @@ app.MapPost("/v3/mail/send", async (HttpRequest request) =>
         text.AppendLine("To: " + to["email"]);
     }
     text.AppendLine("From: " + mail["from"]?["email"]);
-    text.AppendLine("Subject: " + mail["subject"]);
+    text.AppendLine("Subject: " + (mail["subject"] ?? mail["personalizations"][0]["subject"]));
     text.AppendLine();
     foreach (var content in mail["content"]?.AsArray() ?? new JsonArray())
     {
@@ -52,13 +53,13 @@ app.MapPost("/pharmacy", async (HttpRequest request) =>
 {
     if (request.Headers["X-API-KEY"].ToString() != odooKey)
     {
-        return Results.Json(new JsonObject { ["message"] = "Acceso denegado.", ["error"] = new JsonObject { ["code"] = "unauthorized", ["msg"] = "API KEY inválida." } }, statusCode: 401);
+        return Results.Json(new JsonObject { ["Message"] = "Acceso denegado.", ["Error"] = new JsonObject { ["Code"] = "unauthorized", ["Msg"] = "API KEY inválida." } }, statusCode: 401);
     }
     var pharmacy = await JsonNode.ParseAsync(request.Body);
     int id = Interlocked.Increment(ref lastId);
-    pharmacy["id"] = id;
+    pharmacy["Id"] = id;
     pharmacies[id] = pharmacy;
-    return Results.Json(new JsonObject { ["message"] = "Farmacia creada.", ["data"] = new JsonObject { ["pharmacy"] = pharmacy.DeepClone() } });
+    return Results.Json(new JsonObject { ["Message"] = "Farmacia creada.", ["Data"] = new JsonObject { ["Pharmacy"] = pharmacy.DeepClone() } });
 });
 
 app.Run();

@@ -88,11 +88,13 @@ BEGIN
   ORDER BY m.INIVEL, m.IMENUPADRE, m.IORDEN, m.IMENU;
 END //
 
--- Order 0 or NULL puts the row after its siblings.
+-- Order 0 or NULL puts the row after its siblings. The new row is granted to ADMINISTRADOR, so
+-- it shows in the administrators' side menu.
 CREATE OR REPLACE PROCEDURE USP_SITE_ADD_MENU(
   IN Level INT, IN ParentMenuId INT, IN Name VARCHAR(100), IN PictureHtml VARCHAR(100), IN Action VARCHAR(200),
   IN `Order` INT, IN IsParent TINYINT(1))
 BEGIN
+  DECLARE vId INT;
   DECLARE vOrden INT DEFAULT `Order`;
   IF vOrden IS NULL OR vOrden <= 0 THEN
     SELECT COALESCE(MAX(m.IORDEN), 0) + 1 INTO vOrden FROM MENU m WHERE m.IMENUPADRE = COALESCE(ParentMenuId, 0);
@@ -100,7 +102,9 @@ BEGIN
   INSERT INTO MENU (INIVEL, IMENUPADRE, VNOMBRE, VIMAGENHTML, VACCION, IORDEN, BPADRE)
   VALUES (COALESCE(Level, 1), COALESCE(ParentMenuId, 0), COALESCE(Name, ''), COALESCE(PictureHtml, ''),
           COALESCE(Action, ''), vOrden, COALESCE(IsParent, 0));
-  SELECT LAST_INSERT_ID() AS IMENU;
+  SET vId = LAST_INSERT_ID();
+  INSERT INTO GRUPOMENU (IGRUPO, IMENU) SELECT g.IGRUPO, vId FROM GRUPO g WHERE g.VNOMBRE = 'ADMINISTRADOR';
+  SELECT vId AS IMENU;
 END //
 
 CREATE OR REPLACE PROCEDURE USP_SITE_MOD_MENU(

@@ -1,5 +1,7 @@
 using Microsoft.AspNetCore.Mvc;
+using Obvaria.Core.FrameWork.Models;
 using Obvaria.Core.FrameWork.Models.Security;
+using Obvaria.Core.FrameWork.Services;
 using Obvaria.Core.FrameWork.Services.Security;
 using System;
 using System.Threading.Tasks;
@@ -17,15 +19,17 @@ public class LoginController : Controller
     private readonly IAuthentication _authenticationService;
     private readonly IRecoverPassword _recoverPasswordRepository;
     private readonly SessionHelper _sessionHelper;
+    private readonly IMail _mail;
     #endregion
 
     #region Constructor
-    public LoginController(IUser userRepository, IAuthentication authenticationService, IRecoverPassword recoverPasswordRepository, SessionHelper sessionHelper)
+    public LoginController(IUser userRepository, IAuthentication authenticationService, IRecoverPassword recoverPasswordRepository, SessionHelper sessionHelper, IMail mail)
     {
         _userRepository = userRepository;
         _authenticationService = authenticationService;
         _recoverPasswordRepository = recoverPasswordRepository;
         _sessionHelper = sessionHelper;
+        _mail = mail;
     }
     #endregion
 
@@ -147,7 +151,16 @@ public class LoginController : Controller
     {
         string host = string.Format("{0}://{1}/Login/ChangePassword?", HttpContext.Request.Scheme, HttpContext.Request.Host);
 
-        var result = false;
+        var user = await _userRepository.GetByEmail(email).ConfigureAwait(false);
+        if (user == null)
+        {
+            return Ok(false);
+        }
+
+        var recoverPassword = new RecoverPassword { Guid = Guid.NewGuid().ToString(), User = user, ExpirationDate = DateTime.Now.AddDays(1), Active = true };
+        await _recoverPasswordRepository.Add(recoverPassword).ConfigureAwait(false);
+
+        var result = await _mail.SendMail(new MailSend { To = user.Email, Subject = "Recuperación de clave", Body = "Para cambiar su clave abra este enlace: " + host + "id=" + recoverPassword.Guid }).ConfigureAwait(false);
         return Ok(result);
     }
     #endregion

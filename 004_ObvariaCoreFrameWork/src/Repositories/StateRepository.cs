@@ -51,9 +51,9 @@ namespace Obvaria.Core.FrameWork.Repositories
             var _ldato = new SqlData(_connectionString, "Microsoft.Data.SqlClient");
             try
             {
+                _ldato.Parametros.Add("@IESTADO", Id);
                 _ldato.Esquema = GetEsquema();
-                // Sends no parameters. The result is the first row the procedure returns, or null
-                // when it returns none.
+                // The result is the first row the procedure returns, or null when it returns none.
                 return await Task.FromResult(_ldato.EjecutarReader(new State(), "USP_SITE_CONESTADO", _ldato.Parametros, _ldato.Esquema, 30).Valor.FirstOrDefault());
             }
             catch (Exception e)

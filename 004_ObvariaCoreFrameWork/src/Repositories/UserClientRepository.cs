@@ -31,7 +31,7 @@ namespace Obvaria.Core.FrameWork.Repositories
             {
                 _ldato.Parametros.Add("@IDPHARM", User.IdPharm);
                 _ldato.Parametros.Add("@NAME", User.Name);
-                _ldato.Parametros.Add("@ADDRESS", User.LastName);
+                _ldato.Parametros.Add("@LASTNAME", User.LastName);
                 _ldato.Parametros.Add("@EMAIL", User.Email);
                 _ldato.Parametros.Add("@PASSWORD", Encript(User.Password));
                 _ldato.Parametros.Add("@PHONE", User.CellPhone);
@@ -368,7 +368,8 @@ namespace Obvaria.Core.FrameWork.Repositories
                 { "Address", "ADDRESS" },
                 { "ZipCode", "ZIPCODE" },
                 { "State.Id", "IDSTATE" },
-                { "City.Id", "IDCITY" }
+                { "City.Id", "IDCITY" },
+                { "Active", "ACTIVE" }
             };
         }
 
