@@ -1,4 +1,5 @@
--- Organization reference data: menu 200-299, states, cities, zone, parameters, dollar rate.
+-- Organization reference data: menu 200-299, states, cities, zone, Odoo parameters, dollar rate.
+-- (The CDN settings in CONFIGURACIONGENERAL are seeded by seed/catalogue.sql.)
 
 INSERT IGNORE INTO MENU (IMENU, INIVEL, IMENUPADRE, VNOMBRE, VIMAGENHTML, VACCION, IORDEN, BPADRE) VALUES
   (200, 1, 0, 'Organización', 'fa fa-sitemap', '', 200, 1),
@@ -39,11 +40,6 @@ INSERT IGNORE INTO ZONA (IZONA, VDESCRIPCION) VALUES
 INSERT IGNORE INTO PARAMETRO (IPARAMETRO, VCODIGO, VDESCRIPCION, VTIPODATO, ILONGITUDDATO, VVALOR, BREQUERIDO, BEDITABLE, VMODULO) VALUES
   (1, 'OBVARIA_ODOO_URL', 'URL base de la API de farmacias de Odoo', 'STRING', 300, 'http://127.0.0.1:5101', 1, 1, 'SINCRONIZACION_ODOO'),
   (2, 'OBVARIA_ODOO_API_KEY', 'Clave (X-API-KEY) de la API de farmacias de Odoo', 'STRING', 100, 'obvaria-odoo-key', 1, 1, 'SINCRONIZACION_ODOO');
-
--- Product pictures: folder the site writes them to (relative to the site's folder) and its URL.
-INSERT IGNORE INTO CONFIGURACIONGENERAL (ICONFIGURACION, VNOMBRE, VDESCRIPCION, VTIPO, VVALOR) VALUES
-  (1, 'FISICAL_DIR_CDN', 'Carpeta física de las imágenes', 'STRING', 'wwwroot/cdn'),
-  (2, 'VIRTUAL_DIR_CDN', 'URL de las imágenes', 'STRING', '/cdn/');
 
 INSERT IGNORE INTO TASADOLAR (ITASADOLAR, NTASA, DFECHA) VALUES
   (1, 36.5000, '2026-01-01 00:00:00');

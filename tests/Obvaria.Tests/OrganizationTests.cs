@@ -276,7 +276,7 @@ namespace Obvaria.Tests
         public async Task Parameter_AddListEditDelete_AndDollarRate()
         {
             var client = await _site.SignInAsync();
-            Assert.Contains("FISICAL_DIR_CDN", await client.GetStringAsync("/Parameter/Index"));
+            Assert.Contains("tbl-Parameters", await client.GetStringAsync("/Parameter/Index"));
             string name = SiteFactory.Unique("PARAM");
 
             var added = await Json(Post(client, "/Parameter/Add", new Dictionary<string, string> { { "Name", name }, { "Description", "d" }, { "Type", "STRING" }, { "Value", "v1" } }));
@@ -299,7 +299,9 @@ namespace Obvaria.Tests
             var client = await _site.SignInAsync();
             long pharmacy = await AddPharmacy(client, PharmacyForm(SiteFactory.Unique("farm")));
 
-            Assert.Equal("wwwroot/cdn", (await _site.WithService<IParameters, Parameter>(p => p.GetByName("FISICAL_DIR_CDN"))).Value);
+            string setting = SiteFactory.Unique("SET");
+            await SiteFactory.ScalarAsync("INSERT INTO CONFIGURACIONGENERAL (VNOMBRE, VVALOR) VALUES (@n, 'valor')", ("@n", setting));
+            Assert.Equal("valor", (await _site.WithService<IParameters, Parameter>(p => p.GetByName(setting))).Value);
             Assert.True((await _site.WithService<IParameters, MessageResult>(p => p.AddRatePharmacy(pharmacy, 40.5m, "primera"))).Success);
             await _site.WithService<IParameters, MessageResult>(p => p.AddRatePharmacy(pharmacy, 41.25m, "segunda"));
             var rate = await _site.WithService<IParameters, RatePharmacy>(p => p.GetRateByPharmacy(pharmacy));
