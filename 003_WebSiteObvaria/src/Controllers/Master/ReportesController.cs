@@ -54,7 +54,8 @@ namespace WebSiteObvaria.Controllers.Master
         [ProducesResponseType(500)]
         public IActionResult ConsultarFarmaciasCadena()
         {
-            var result = _pharmacyRepository.ObtenerFarmaciasXCadenaWithAll(59).Result;
+            string iCadena = _httpContextAccessor.HttpContext.User?.Claims.Where(x => x.Type == "ICADENA")?.FirstOrDefault()?.Value;
+            var result = _pharmacyRepository.ObtenerFarmaciasXCadenaWithAll(long.Parse(iCadena)).Result;
             return Ok(result);
         }
         [ProducesResponseType(200)]
