@@ -558,12 +558,18 @@ WriteAttributeValue("", 4134, item.IOrdenEstatus, 4134, 22, false);
         async function GetMessageTable(iCategory) {
             try {
                 const datatable = await $.post('");
-            Write(Url.Action("DataTableMessage", "DeliveryResource"));
-            WriteLiteral("\', { IOrdenEstatus: iCategory});\r\n                $(\'#message-table-box\').html(datatable);\r\n            } catch (error) {\r\n                ShowNotificationError(\'No fue posible obtener los mensajes.\');\r\n                console.error(error);\r\n            }\r\n        };\r\n\r\n        $(\'#btnNewMessageSave\').on(\'click\', async (e) => {\r\n            await saveNewMessage();\r\n        });\r\n\r\n        async function saveNewMessage() {\r\n            try {\r\n                const IOrdenEstatus = $(\'#hdStatusid\').text();\r\n                const vDescripcion = $(\'#new-message-description\').val();\r\n\r\n                const response = await $.post(\'");
-            Write(Url.Action("AddMessageCategory", "DeliveryResource"));
+            Write(Url.Action("DataTableOrderStatus", "DeliveryOrderStatus"));
+            WriteLiteral("\', { IOrdenEstatus: iCategory});\r\n                $(\'#status-table-box\').html(datatable);\r\n            } catch (error) {\r\n                ShowNotificationError(\'No fue posible obtener los estados.\');\r\n                console.error(error);\r\n            }\r\n        };\r\n\r\n        $(\'#btnNewMessageSave\').on(\'click\', async (e) => {\r\n            await saveNewMessage();\r\n        });\r\n\r\n        async function saveNewMessage() {\r\n            try {\r\n                const IOrdenEstatus = $(\'#hdStatusId\').text();\r\n                const vDescripcion = $(\'#add-status-name\').val();\r\n\r\n                const response = await $.post(\'");
+            Write(Url.Action("CreateOrderStatus", "DeliveryOrderStatus"));
             WriteLiteral(@"', {
                     IOrdenEstatus,
-                    vDescripcion
+                    vDescripcion,
+                    vMensajeExito: $('#add-status-description').val(),
+                    vIcono: $('#add-status-icon').val(),
+                    bPrincipal: $('#cmbAddMainOrderStatus').val() == 1,
+                    iEstatusAnt: $('#cmbAddBeforeState').val(),
+                    iTiempoOpt: $('#add-status-time').val(),
+                    bFinalizado: $('#cmbAddFinalOrderStatus').val() == 1
                 });
 
                 if (!response.success) {
@@ -574,7 +580,7 @@ WriteAttributeValue("", 4134, item.IOrdenEstatus, 4134, 22, false);
 
                 $('#new-message-description').val('');
                 $('#mdlNewMessage').modal('hide');
-                ShowNotificationSuccess('El mensaje fue creado con éxito.');
+                ShowNotificationSuccess('El estado fue creado con éxito.');
                 await GetMessageTable(IOrdenEstatus);
                 return;
             }
@@ -590,13 +596,20 @@ WriteAttributeValue("", 4134, item.IOrdenEstatus, 4134, 22, false);
 
         async function saveEditMessage() {
             try {
-                const ids = $('.modal-edit-message-title').attr('id').split('_')[1];
+                const IOrdenEstatus = $('#hdStatusId').text();
 ");
-            WriteLiteral("\r\n                const [iMensaje, IOrdenEstatus] = ids.split(\'-\');\r\n                const vDescripcion = $(\'#edit-message-description\').val();\r\n\r\n                const response = await $.post(\'");
-            Write(Url.Action("EditMessageCategory", "DeliveryResource"));
+            WriteLiteral("\r\n                const iOrden = $(\'#status-order-\' + IOrdenEstatus).text();\r\n                const vDescripcion = $(\'#edit-status-name\').val();\r\n\r\n                const response = await $.post(\'");
+            Write(Url.Action("UpdateOrderStatus", "DeliveryOrderStatus"));
             WriteLiteral(@"', {
-                    iMensaje,
-                    vDescripcion
+                    IOrdenEstatus,
+                    iOrden,
+                    vDescripcion,
+                    vMensajeExito: $('#edit-status-description').val(),
+                    vIcono: $('#edit-status-icon').val(),
+                    bPrincipal: $('#cmbMainOrderStatus').val() == 1,
+                    iEstatusAnt: $('#cmbBeforeState').val(),
+                    iTiempoOpt: $('#edit-status-time').val(),
+                    bFinalizado: $('#cmbFinalOrderStatus').val() == 1
                 });
 
                 if (!response.success) {
@@ -607,7 +620,7 @@ WriteAttributeValue("", 4134, item.IOrdenEstatus, 4134, 22, false);
 
                 $('#new-message-description').val('');
                 $('#mdlEditMessage').modal('hide');
-                ShowNotificationSuccess('El mensaje fue actualizado con éxito.');
+                ShowNotificationSuccess('El estado fue actualizado con éxito.');
                 await GetMessageTable(IOrdenEstatus);
                 return;
             }

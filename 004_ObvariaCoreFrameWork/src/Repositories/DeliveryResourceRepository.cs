@@ -285,7 +285,7 @@ namespace Obvaria.Core.FrameWork.Repositories
             {
                 ((Dictionary<string, object>)_ldato.Parametros).Add("@IIMAGEN", IImagen);
                 _ldato.Esquema = GetEsquemaImagen();
-                return await Task.FromResult(_ldato.EjecutarReader<DeliveryResourceImage>(new DeliveryResourceImage(), "USP_DSF_CONRECURSOMENSAJE", (Dictionary<string, object>)_ldato.Parametros, _ldato.Esquema, 30).Valor.Find(x => true)) ?? (null);
+                return await Task.FromResult(_ldato.EjecutarReader<DeliveryResourceImage>(new DeliveryResourceImage(), "USP_DSF_CONRECURSOIMAGEN", (Dictionary<string, object>)_ldato.Parametros, _ldato.Esquema, 30).Valor.Find(x => true)) ?? (null);
             }
             catch (Exception ex)
             {
@@ -305,7 +305,7 @@ namespace Obvaria.Core.FrameWork.Repositories
             {
                 ((Dictionary<string, object>)_ldato.Parametros).Add("@IMENSAJE", IMensaje);
                 _ldato.Esquema = GetEsquemaImagen();
-                return await Task.FromResult(_ldato.EjecutarReader<DeliveryResourceImage>(new DeliveryResourceImage(), "USP_DSF_CONRECURSOMENSAJE", (Dictionary<string, object>)_ldato.Parametros, _ldato.Esquema, 30).Valor);
+                return await Task.FromResult(_ldato.EjecutarReader<DeliveryResourceImage>(new DeliveryResourceImage(), "USP_DSF_CONRECURSOIMAGEN", (Dictionary<string, object>)_ldato.Parametros, _ldato.Esquema, 30).Valor);
             }
             catch (Exception ex)
             {

@@ -85,6 +85,7 @@ namespace WebSiteObvaria.Controllers.Delivery
         
 
         [AllowAnonymous]
+        [Route("DeliveryTracking/WizardSectionOrderStatus")]
         [ProducesResponseType(StatusCodes.Status200OK)]
         [ProducesResponseType(StatusCodes.Status500InternalServerError)]
         public async Task<IActionResult> WizardSectionOrderStatus(int orderId)
@@ -104,6 +105,7 @@ namespace WebSiteObvaria.Controllers.Delivery
         }
 
         [AllowAnonymous]
+        [Route("DeliveryTracking/WizardSectionOrderDetail")]
         [ProducesResponseType(StatusCodes.Status200OK)]
         [ProducesResponseType(StatusCodes.Status500InternalServerError)]
         public async Task<IActionResult> WizardSectionOrderDetail(int orderId)
@@ -123,6 +125,7 @@ namespace WebSiteObvaria.Controllers.Delivery
         }
 
         [AllowAnonymous]
+        [Route("DeliveryTracking/WizardSectionOrderInfo")]
         [ProducesResponseType(StatusCodes.Status200OK)]
         [ProducesResponseType(StatusCodes.Status500InternalServerError)]
         public async Task<IActionResult> WizardSectionOrderInfo(int orderId)

@@ -61,7 +61,8 @@ namespace WebSiteObvaria.Controllers.Master
         [ProducesResponseType(500)]
         public IActionResult ConsultarFarmaciasCadena()
         {
-            var response = _pharmacyRepository.ObtenerFarmaciasXCadenaWithAll(59).Result;
+            long.TryParse(_httpContextAccessor.HttpContext.User?.Claims.Where(x => x.Type == "ICADENA").FirstOrDefault()?.Value, out long idCadena);
+            var response = _pharmacyRepository.ObtenerFarmaciasXCadenaWithAll(idCadena).Result;
             return Ok(response);
         }
         [HttpPost]
