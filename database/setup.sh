@@ -47,14 +47,8 @@ GRANT ALL PRIVILEGES ON `SECURITY`.* TO 'obvaria'@'127.0.0.1', 'obvaria'@'localh
 SQL
 
 "${db[@]}" obvaria <"$here/tables.sql"
-for f in "$here"/tables/*.sql; do
-  [ -e "$f" ] && "${db[@]}" obvaria <"$f"
-done
 for f in "$here"/procedures/*.sql; do
   "${db[@]}" obvaria <"$f"
 done
 "${db[@]}" obvaria <"$here/seed.sql"
-for f in "$here"/seed/*.sql; do
-  [ -e "$f" ] && "${db[@]}" obvaria <"$f"
-done
 echo "MariaDB ready on 127.0.0.1:3306 (databases obvaria, SECURITY)"
