@@ -36,6 +36,8 @@ END //
 
 CREATE OR REPLACE PROCEDURE USP_SITE_DEL_CORPORACION(IN ICORPORACION INT)
 BEGIN
+  DECLARE EXIT HANDLER FOR 1451
+    SELECT 0 AS Success, 'La corporación tiene registros asociados.' AS Response, 'Error' AS Type;
   IF EXISTS (SELECT 1 FROM CADENA d WHERE d.ICORPORACION = ICORPORACION) THEN
     SELECT 0 AS Success, 'La corporación tiene cadenas asociadas.' AS Response, 'Error' AS Type;
   ELSE
@@ -82,6 +84,8 @@ END //
 
 CREATE OR REPLACE PROCEDURE USP_SITE_DEL_CADENA(IN ICADENA INT)
 BEGIN
+  DECLARE EXIT HANDLER FOR 1451
+    SELECT 0 AS Success, 'La cadena tiene registros asociados.' AS Response, 'Error' AS Type;
   IF EXISTS (SELECT 1 FROM FARMACIA f WHERE f.ICADENA = ICADENA) THEN
     SELECT 0 AS Success, 'La cadena tiene farmacias asociadas.' AS Response, 'Error' AS Type;
   ELSE

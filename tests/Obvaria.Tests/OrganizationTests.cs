@@ -125,6 +125,13 @@ namespace Obvaria.Tests
             await Post(client, "/Zone/AddZone", new Dictionary<string, string> { { "VDescripcion", zone } });
             long zoneId = await IdOf("SELECT IZONA FROM ZONA WHERE VDESCRIPCION = @n", zone.ToUpper());
             await AddPharmacy(client, PharmacyForm(SiteFactory.Unique("farm"), cadId.ToString(), zoneId.ToString()));
+            string userCorp = SiteFactory.Unique("corp"), userCad = SiteFactory.Unique("cad");
+            await Post(client, "/Corporacion/OnSaveCorporacion", new Dictionary<string, string> { { "Name", userCorp } });
+            long userCorpId = await IdOf("SELECT ICORPORACION FROM CORPORACION WHERE VDESCRIPCION = @n", userCorp.ToUpper());
+            await Post(client, "/Cadena/OnSaveCadena", new Dictionary<string, string> { { "Name", userCad }, { "Corporacion.Id", corpId.ToString() } });
+            long userCadId = await IdOf("SELECT ICADENA FROM CADENA WHERE VDESCRIPCION = @n", userCad.ToUpper());
+            await NewUser("CADENA", null, userCadId);
+            await SiteFactory.ScalarAsync("UPDATE USUARIO SET ICORPORACION = @c WHERE VLOGIN = @l", ("@c", userCorpId), ("@l", await NewUser("CORPORACION", null, null)));
             string noCity = SiteFactory.Unique("farm");
             var noCityForm = PharmacyForm(noCity);
             noCityForm["City.Id"] = "0";
@@ -138,12 +145,16 @@ namespace Obvaria.Tests
                 await Json(client.GetAsync("/Corporacion/OnDeleteCorporacion?Id=" + corpId)),
                 await Json(client.GetAsync("/Cadena/OnDeleteCadena?Id=" + cadId)),
                 await Json(client.GetAsync("/Zone/DeleteZone?Id=" + zoneId)),
+                await Json(client.GetAsync("/Corporacion/OnDeleteCorporacion?Id=" + userCorpId)),
+                await Json(client.GetAsync("/Cadena/OnDeleteCadena?Id=" + userCadId)),
             };
 
             Assert.All(refused, x => Assert.False(x.GetProperty("success").GetBoolean()));
             Assert.Equal(1L, await SiteFactory.ScalarAsync("SELECT COUNT(*) FROM CORPORACION WHERE VDESCRIPCION = @n", ("@n", corp.ToUpper())));
             Assert.NotNull(await SiteFactory.ScalarAsync("SELECT 1 FROM CADENA WHERE ICADENA = @i", ("@i", cadId)));
             Assert.NotNull(await SiteFactory.ScalarAsync("SELECT 1 FROM ZONA WHERE IZONA = @i", ("@i", zoneId)));
+            Assert.NotNull(await SiteFactory.ScalarAsync("SELECT 1 FROM CORPORACION WHERE ICORPORACION = @i", ("@i", userCorpId)));
+            Assert.NotNull(await SiteFactory.ScalarAsync("SELECT 1 FROM CADENA WHERE ICADENA = @i", ("@i", userCadId)));
             Assert.Null(await SiteFactory.ScalarAsync("SELECT 1 FROM FARMACIA WHERE VDESCRIPCION = @n", ("@n", noCity.ToUpper())));
         }
 

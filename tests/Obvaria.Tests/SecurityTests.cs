@@ -88,6 +88,10 @@ namespace Obvaria.Tests
 
             var unknown = await SiteFactory.PostFormAsync(client, "/Login/Index", "/Login/SendPassword", new Dictionary<string, string> { { "email", SiteFactory.Unique("nadie") + "@obvaria.local" } });
             Assert.Equal("false", await unknown.Content.ReadAsStringAsync());
+            long tokens = Convert.ToInt64(await SiteFactory.ScalarAsync("SELECT COUNT(*) FROM SECURITY.RECOVERPASSWORD"));
+            var blank = await SiteFactory.PostFormAsync(client, "/Login/Index", "/Login/SendPassword", new Dictionary<string, string> { { "email", "  " } });
+            Assert.Equal("false", await blank.Content.ReadAsStringAsync());
+            Assert.Equal(tokens, Convert.ToInt64(await SiteFactory.ScalarAsync("SELECT COUNT(*) FROM SECURITY.RECOVERPASSWORD")));
             var sent = await SiteFactory.PostFormAsync(client, "/Login/Index", "/Login/SendPassword", new Dictionary<string, string> { { "email", user.Email } });
             Assert.Equal("true", await sent.Content.ReadAsStringAsync());
 

@@ -151,7 +151,7 @@ public class LoginController : Controller
     {
         string host = string.Format("{0}://{1}/Login/ChangePassword?", HttpContext.Request.Scheme, HttpContext.Request.Host);
 
-        var user = await _userRepository.GetByEmail(email).ConfigureAwait(false);
+        var user = string.IsNullOrWhiteSpace(email) ? null : await _userRepository.GetByEmail(email).ConfigureAwait(false);
         if (user == null)
         {
             return Ok(false);
