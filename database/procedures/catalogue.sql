@@ -1,7 +1,8 @@
 -- Catalogue procedures: products and inventory, images, shipping, social networks, client users,
 -- favorites and the cart. Parameters are named as the repositories of 004 pass them; results that
 -- map to MessageResult are one row of Success, Response, Type.
--- A product's "id" on the screens is its barcode (PRODUCTO.VCODBARRA).
+-- A product's "id" on the screens is its barcode (PRODUCTO.VCODBARRA); the controllers send it as a
+-- number, so a leading zero is gone and the lookups compare it without leading zeros.
 
 DELIMITER //
 
@@ -27,7 +28,7 @@ BEGIN
          p.VURLDEFAULT AS URLDEFAULT, UFN_PRODUCTO_URLIMAGEN(IDPHARM, p.VCODBARRA) AS URLIMAGE
   FROM PRODUCTO p
   LEFT JOIN FARMACIAINVENTARIO fi ON fi.IPRODUCTO = p.IPRODUCTO AND fi.IFARMACIA = IDPHARM
-  WHERE p.VCODBARRA = IDPRODUCT;
+  WHERE TRIM(LEADING '0' FROM p.VCODBARRA) = TRIM(LEADING '0' FROM IDPRODUCT);
 END //
 
 -- A pharmacy's inventory; with no pharmacy, the product master with the stock of all pharmacies.
@@ -453,7 +454,7 @@ END //
 CREATE OR REPLACE PROCEDURE USP_PHARM_ADD_PRODUCT_FAVORITE(IN IDCLIENT INT, IN IDPRODUCT BIGINT)
 BEGIN
   DECLARE vProducto INT;
-  SELECT p.IPRODUCTO INTO vProducto FROM PRODUCTO p WHERE p.VCODBARRA = CAST(IDPRODUCT AS CHAR);
+  SELECT p.IPRODUCTO INTO vProducto FROM PRODUCTO p WHERE TRIM(LEADING '0' FROM p.VCODBARRA) = CAST(IDPRODUCT AS CHAR);
   IF vProducto IS NULL THEN
     SELECT 0 AS Success, 'El producto no existe.' AS Response, 'Error' AS Type;
   ELSE

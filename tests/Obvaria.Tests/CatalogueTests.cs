@@ -34,9 +34,9 @@ namespace Obvaria.Tests
         /// <summary>
         /// A product in the master and in the pharmacy's inventory; returns its barcode.
         /// </summary>
-        private static async Task<string> NewProductAsync(int pharmacy, string description, int quantity = 5, decimal price = 120.50m, decimal discount = 0)
+        private static async Task<string> NewProductAsync(int pharmacy, string description, int quantity = 5, decimal price = 120.50m, decimal discount = 0, string prefix = "7")
         {
-            string gtin = "7" + Random.Shared.NextInt64(100000000000, 999999999999);
+            string gtin = prefix + Random.Shared.NextInt64(100000000000, 999999999999);
             await SiteFactory.ScalarAsync("INSERT INTO PRODUCTO (VCODBARRA, VDESCRIPCION, VREFERENCIA) VALUES (@g, @d, 'REF-1');" +
                 "INSERT INTO FARMACIAINVENTARIO (IFARMACIA, IPRODUCTO, ICANTIDAD, NPRECIO, NPRECIOUSD, NDESCUENTO) SELECT @f, p.IPRODUCTO, @q, @p, 3.30, @x FROM PRODUCTO p WHERE p.VCODBARRA = @g;",
                 ("@g", gtin), ("@d", description), ("@f", pharmacy), ("@q", quantity), ("@p", price), ("@x", discount));
@@ -75,7 +75,7 @@ namespace Obvaria.Tests
         {
             int pharmacy = await NewPharmacyAsync();
             string description = SiteFactory.Unique("ACETAMINOFEN ");
-            string gtin = await NewProductAsync(pharmacy, description);
+            string gtin = await NewProductAsync(pharmacy, description, prefix: "0");
             var (client, login) = await SignInPharmacyAsync(pharmacy);
 
             Assert.Contains("name=\"IdPharm\" value=\"" + pharmacy + "\"", await client.GetStringAsync("/Products/Index"));
@@ -186,7 +186,7 @@ namespace Obvaria.Tests
 
             var edit = Fields("MOTO EXPRESS", "3");
             edit.Add("IdShipping", moto.ToString());
-            edit["Amount"] = "15.75";
+            edit["Amount"] = "15,75";
             Assert.True((await JsonAsync(PostAsync(client, "/Shipping/OnUpdateShipping", edit))).GetProperty("success").GetBoolean());
             Assert.Equal(15.75m, await SiteFactory.ScalarAsync("SELECT NMONTO FROM FARMACIAENVIO WHERE IENVIO = @i AND VNOMBRE = 'MOTO EXPRESS' AND ITIPOENVIO = 3", ("@i", moto)));
 
@@ -284,7 +284,7 @@ namespace Obvaria.Tests
         public async Task Favorites_ByClientAndByPharmacy_AndNewsletter()
         {
             int pharmacy = await NewPharmacyAsync();
-            string gtin = await NewProductAsync(pharmacy, SiteFactory.Unique("VITAMINA C "));
+            string gtin = await NewProductAsync(pharmacy, SiteFactory.Unique("VITAMINA C "), prefix: "0");
             string email = SiteFactory.Unique("cli") + "@correo.local";
             long client = await NewClientAsync(pharmacy, email);
 

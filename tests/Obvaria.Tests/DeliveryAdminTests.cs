@@ -330,9 +330,13 @@ namespace Obvaria.Tests
         public async Task ReportPickers_ChainUserGetsItsChainsPharmacies_PharmacyUserItsOwn_PageLoadsNothingFromOutside()
         {
             long cadena = await Id("INSERT INTO CADENA (VDESCRIPCION) VALUES (@n); SELECT LAST_INSERT_ID();", ("@n", SiteFactory.Unique("CADENA ")));
-            long f1 = await NewPharmacy(SiteFactory.Unique("FARMACIA "), cadena), f2 = await NewPharmacy(SiteFactory.Unique("FARMACIA "), cadena);
-            await NewPharmacy(SiteFactory.Unique("FARMACIA "));
+            string inside = SiteFactory.Unique("FARMACIA "), outside = SiteFactory.Unique("FARMACIA ");
+            long f1 = await NewPharmacy(inside, cadena), f2 = await NewPharmacy(SiteFactory.Unique("FARMACIA "), cadena);
+            long f3 = await NewPharmacy(outside);
             string chainUser = SiteFactory.Unique("cadena"), pharmacyUser = SiteFactory.Unique("farmacia");
+            long insideSeller = await NewUser(SiteFactory.Unique("vendedor"), 5), outsideSeller = await NewUser(SiteFactory.Unique("vendedor"), 5);
+            await NewOrder(f1, Creada, "2021-05-03 09:00", "2021-05-03 10:00", 40, insideSeller);
+            await NewOrder(f3, Creada, "2021-05-03 09:00", "2021-05-03 10:00", 60, outsideSeller);
             await NewUser(chainUser, 2, cadena: cadena);
             await NewUser(pharmacyUser, 4, pharmacy: f2);
             var chainClient = await _site.SignInAsync(chainUser);
@@ -342,10 +346,17 @@ namespace Obvaria.Tests
             var scoped = await Json(chainClient.GetAsync("/DeliveryReport/ConsultarFarmacias"));
             var own = await Json(pharmacyClient.GetAsync("/DeliveryReport/ObtenerIdFarmacia"));
             string page = await chainClient.GetStringAsync("/DeliveryReport/DeliveryXFarmacia");
+            string nothingPicked = await Html(Post(chainClient, "/DeliveryReport/DataTableVentasXFarmacia", ("Desde", "2021/05/03"), ("Hasta", "2021/05/03")));
+            var sellers = (await Json(Post(chainClient, "/DeliveryReport/ConsultarVendedores"))).EnumerateArray().Select(x => x.GetProperty("iUsuario").GetInt64()).ToList();
 
             Assert.Equal(new[] { f1, f2 }.OrderBy(x => x), ofChain.EnumerateArray().Select(x => x.GetProperty("id").GetInt64()).OrderBy(x => x));
             Assert.Equal(new[] { f1, f2 }.OrderBy(x => x), scoped.EnumerateArray().Select(x => x.GetProperty("id").GetInt64()).OrderBy(x => x));
             Assert.Equal(f2, own.GetProperty("id").GetInt64());
+            Assert.Contains(inside, nothingPicked);
+            Assert.DoesNotContain(outside, nothingPicked);
+            Assert.Contains(insideSeller, sellers);
+            Assert.DoesNotContain(outsideSeller, sellers);
+            Assert.Contains("/DeliveryReport/ObtenerIdFarmacia", await pharmacyClient.GetStringAsync("/DeliveryReport/DeliveryXFarmacia"));
             Assert.Contains("value=CADENA", page);
             Assert.DoesNotContain("src=\"http", page);
             Assert.Equal(HttpStatusCode.OK, (await chainClient.GetAsync("/images/farmacia.png")).StatusCode);

@@ -112,7 +112,7 @@ namespace Obvaria.Tests
             Assert.True((await JsonAsync(PostAsync(admin, "/DeliveryClient/AddDeliveryClient", ("VReferencia", reference), ("VDescripcion", "Ana Perez"),
                 ("IClienteTipo", 1), ("cityId", 1), ("VTelefono", Phone), ("VDireccion", "Calle 1")))).GetProperty("success").GetBoolean());
             Assert.True((await JsonAsync(PostAsync(admin, "/DeliveryClient/UpdateDeliveryClient", ("VReferencia", reference), ("VDescripcion", "ANA PEREZ"),
-                ("IClienteTipo", 2), ("cityId", 1), ("VTelefono", Phone), ("VDireccion", "CALLE 2")))).GetProperty("success").GetBoolean());
+                ("IClienteTipo", 2), ("VTelefono", Phone), ("VDireccion", "CALLE 2")))).GetProperty("success").GetBoolean());
             var client = await JsonAsync(PostAsync(admin, "/DeliveryClient/GetDeliveryClientByReference", ("reference", reference)));
             Assert.Equal("CALLE 2", client.GetProperty("vDireccion").GetString());
             Assert.Equal("CARACAS", client.GetProperty("vCiudad").GetString());

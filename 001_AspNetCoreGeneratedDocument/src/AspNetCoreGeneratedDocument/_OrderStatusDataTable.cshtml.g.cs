@@ -579,9 +579,8 @@ WriteAttributeValue("", 4134, item.IOrdenEstatus, 4134, 22, false);
                 }
 
                 $('#new-message-description').val('');
-                $('#mdlNewMessage').modal('hide');
+                $('#mdlNewMessage').one('hidden.bs.modal', () => GetMessageTable(IOrdenEstatus)).modal('hide');
                 ShowNotificationSuccess('El estado fue creado con éxito.');
-                await GetMessageTable(IOrdenEstatus);
                 return;
             }
             catch (error) {
@@ -619,9 +618,8 @@ WriteAttributeValue("", 4134, item.IOrdenEstatus, 4134, 22, false);
                 }
 
                 $('#new-message-description').val('');
-                $('#mdlEditMessage').modal('hide');
+                $('#mdlEditMessage').one('hidden.bs.modal', () => GetMessageTable(IOrdenEstatus)).modal('hide');
                 ShowNotificationSuccess('El estado fue actualizado con éxito.');
-                await GetMessageTable(IOrdenEstatus);
                 return;
             }
             catch (error) {

@@ -171,10 +171,6 @@ WriteAttributeValue(" ", 738, xclras, 739, 7, false);
 #line default
 #line hidden
 #nullable disable
-            WriteLiteral(@"            <tr>
-                <td class=""text-center"" colspan=""3"">No hay registros disponibles.</td>
-            </tr>
-");
 #nullable restore
 #line 59 "D:\SelmeLio\Obvaria\SourceCode\Obvaria2020-Core\WebSiteObvaria-Core\WebSiteObvaria\Views\SocialMedia\_SocialMediaList.cshtml"
         }

@@ -23,6 +23,10 @@ namespace WebSiteObvaria.Helpers
                 }
                 return Task.CompletedTask;
             }
+            if (value.IndexOf(',') == value.LastIndexOf(',') && value.IndexOf('.') < 0)
+            {
+                value = value.Replace(',', '.');
+            }
             if (decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal number))
             {
                 bindingContext.Result = ModelBindingResult.Success(number);

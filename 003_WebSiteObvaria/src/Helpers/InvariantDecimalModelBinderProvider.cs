@@ -4,7 +4,8 @@ using System;
 namespace WebSiteObvaria.Helpers
 {
     /// <summary>
-    /// Binds decimal and decimal? with the invariant culture; other types go to the next provider.
+    /// Binds decimal and decimal? with the invariant culture, a lone comma read as the decimal point;
+    /// other types go to the next provider.
     /// </summary>
     public class InvariantDecimalModelBinderProvider : IModelBinderProvider
     {

@@ -70,6 +70,7 @@ namespace WebSiteObvaria.Controllers.Master
         [ProducesResponseType(500)]
         public IActionResult ConsultarVendedores(string[] FarmaciasSeleccionadas)
         {
+            FarmaciasSeleccionadas = FarmaciasDelUsuario(FarmaciasSeleccionadas);
             List<DeliverySeller> response;
             string ifarmacias = "<MAESTRO></MAESTRO>";
             if (FarmaciasSeleccionadas.Length > 0)
@@ -94,6 +95,7 @@ namespace WebSiteObvaria.Controllers.Master
         public async Task<IActionResult> DataTableGestionXVendedor(string Desde, string Hasta, string[] FarmaciasSeleccionadas
             , string[] VendedoresSeleccionadas)
         {
+            FarmaciasSeleccionadas = FarmaciasDelUsuario(FarmaciasSeleccionadas);
             string ifarmacias = "<MAESTRO></MAESTRO>";
             string ivendedores = "<MAESTRO></MAESTRO>";
             if (FarmaciasSeleccionadas.Length > 0)
@@ -129,6 +131,7 @@ namespace WebSiteObvaria.Controllers.Master
         public async Task<IActionResult> DataTableVentasXVendedor(string Desde, string Hasta, string[] FarmaciasSeleccionadas
             , string[] VendedoresSeleccionadas)
         {
+            FarmaciasSeleccionadas = FarmaciasDelUsuario(FarmaciasSeleccionadas);
             string ifarmacias = "<MAESTRO></MAESTRO>";
             string ivendedores = "<MAESTRO></MAESTRO>";
             if (FarmaciasSeleccionadas.Length > 0)
@@ -164,6 +167,7 @@ namespace WebSiteObvaria.Controllers.Master
         public async Task<IActionResult> DataTableVentasXFarmacia(string Desde, string Hasta, string[] FarmaciasSeleccionadas
             , string[] VendedoresSeleccionadas)
         {
+            FarmaciasSeleccionadas = FarmaciasDelUsuario(FarmaciasSeleccionadas);
             string ifarmacias = "<MAESTRO></MAESTRO>";
             string ivendedores = "<MAESTRO></MAESTRO>";
             if (FarmaciasSeleccionadas.Length > 0)
@@ -199,6 +203,7 @@ namespace WebSiteObvaria.Controllers.Master
         public async Task<IActionResult> DataTableVentasXHora(string Desde, string Hasta, string[] FarmaciasSeleccionadas
             , string[] VendedoresSeleccionadas)
         {
+            FarmaciasSeleccionadas = FarmaciasDelUsuario(FarmaciasSeleccionadas);
             string ifarmacias = "<MAESTRO></MAESTRO>";
             string ivendedores = "<MAESTRO></MAESTRO>";
             if (FarmaciasSeleccionadas.Length > 0)
@@ -328,6 +333,19 @@ namespace WebSiteObvaria.Controllers.Master
 
            return Json(response);
 
+        }
+
+        // With nothing picked, a chain's or a corporation's user gets the pharmacies its picker lists
+        // (ConsultarFarmacias), and one with none a filter that no pharmacy matches.
+        private string[] FarmaciasDelUsuario(string[] FarmaciasSeleccionadas)
+        {
+            var grupo = GetGrupoUsuario();
+            if (FarmaciasSeleccionadas.Length > 0 || (grupo != "CADENA" && grupo != "CORPORACION"))
+            {
+                return FarmaciasSeleccionadas;
+            }
+            var farmacias = (List<Pharmacy>)((OkObjectResult)ConsultarFarmacias()).Value;
+            return farmacias.Count > 0 ? farmacias.Select(x => x.Id.ToString()).ToArray() : new[] { "-1" };
         }
 
         private string GetGrupoUsuario()

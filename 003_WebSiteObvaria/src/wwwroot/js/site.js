@@ -25,26 +25,31 @@ function ShowNotificationSuccess(msg) {
     ShowNotification('success', msg);
 }
 
+// A call while the dialog is open (a list that rebinds its handlers calls it more than once for one
+// click) takes that dialog over; a dialog still closing is left to close and remove itself.
 function ShowModalNotificationYesNo(title, text, yesLbl, noLbl, callback, arg) {
-    $('#modal-yes-no').remove();
-    var modal = $('<div class="modal fade" id="modal-yes-no" tabindex="-1" role="dialog">' +
-        '<div class="modal-dialog modal-sm"><div class="modal-content">' +
-        '<div class="modal-header"><h4 class="modal-title"></h4></div>' +
-        '<div class="modal-body"></div>' +
-        '<div class="modal-footer">' +
-        '<button type="button" class="btn btn-default btn-no" data-dismiss="modal"></button>' +
-        '<button type="button" class="btn btn-primary btn-yes"></button>' +
-        '</div></div></div></div>');
+    var modal = $('#modal-yes-no');
+    if (!(modal.data('bs.modal') || {}).isShown) {
+        modal.removeAttr('id');
+        modal = $('<div class="modal fade" id="modal-yes-no" tabindex="-1" role="dialog">' +
+            '<div class="modal-dialog modal-sm"><div class="modal-content">' +
+            '<div class="modal-header"><h4 class="modal-title"></h4></div>' +
+            '<div class="modal-body"></div>' +
+            '<div class="modal-footer">' +
+            '<button type="button" class="btn btn-default btn-no" data-dismiss="modal"></button>' +
+            '<button type="button" class="btn btn-primary btn-yes"></button>' +
+            '</div></div></div></div>');
+        modal.on('hidden.bs.modal', function () { modal.remove(); });
+        modal.appendTo('body').modal('show');
+    }
     modal.find('.modal-title').text(title);
     modal.find('.modal-body').text(text);
     modal.find('.btn-yes').text(yesLbl);
     modal.find('.btn-no').text(noLbl);
-    modal.find('.btn-yes').on('click', function () {
+    modal.find('.btn-yes').off('click').one('click', function () {
         modal.modal('hide');
         callback(arg);
     });
-    modal.on('hidden.bs.modal', function () { modal.remove(); });
-    modal.appendTo('body').modal('show');
 }
 
 function NotificationYesNo(title, text, yesLbl, noLbl, callback, arg) {
