@@ -66,15 +66,15 @@ namespace Obvaria.Core.DataProvider.Data
             }
 
             //Asignación de nombre de aplicación
-            if (stringConnection.ToUpper().Contains("APP"))
+            if ((";" + stringConnection.ToUpper().Replace(" ", "")).Contains(";APP="))
             {
                 string[] conexiones = stringConnection.Split(';');
 
                 foreach (string con in conexiones)
                 {
-                    if (con.ToUpper().Contains("APP"))
+                    if (con.Split('=')[0].Trim().ToUpper() == "APP")
                     {
-                        // The first segment containing "APP" in any case is rewritten; e.g.
+                        // The first segment whose key is "App" in any case is rewritten; e.g.
                         // "Server=s;App=Old" with Name "Web" becomes "Server=s;App=Web".
                         stringConnection = stringConnection.Replace(con, "App=" + ActiveApp.Name);
                         return;

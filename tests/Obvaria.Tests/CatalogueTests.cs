@@ -167,6 +167,7 @@ namespace Obvaria.Tests
             var (client, login) = await SignInPharmacyAsync(pharmacy);
             Assert.Contains("id=\"hdPharmacyId\" value=\"" + pharmacy + "\"", await client.GetStringAsync("/Shipping/Index"));
             var admin = await _site.SignInAsync();
+            Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync("/Shipping/Index")).StatusCode);
             Assert.Contains("value=\"" + pharmacy + "\"", await (await PostAsync(admin, "/Shipping/OnShippingIndex", new Dictionary<string, string> { { "IdPharmacy", pharmacy.ToString() } })).Content.ReadAsStringAsync());
             Assert.Contains("RETIRO EN FARMACIA", await client.GetStringAsync("/Shipping/OnNewShipping?IdPharmacy=" + pharmacy));
 
@@ -190,8 +191,21 @@ namespace Obvaria.Tests
             Assert.True((await JsonAsync(PostAsync(client, "/Shipping/OnUpdateShipping", edit))).GetProperty("success").GetBoolean());
             Assert.Equal(15.75m, await SiteFactory.ScalarAsync("SELECT NMONTO FROM FARMACIAENVIO WHERE IENVIO = @i AND VNOMBRE = 'MOTO EXPRESS' AND ITIPOENVIO = 3", ("@i", moto)));
 
-            Assert.True((await JsonAsync(client.GetAsync("/Shipping/OnDeleteShipping?Id=" + moto))).GetProperty("success").GetBoolean());
-            Assert.False((await JsonAsync(client.GetAsync("/Shipping/OnDeleteShipping?Id=" + moto))).GetProperty("success").GetBoolean());
+            // Another pharmacy's user neither reads nor changes this pharmacy's shipping, and a plain GET deletes nothing.
+            var (stranger, _) = await SignInPharmacyAsync(await NewPharmacyAsync());
+            edit["Amount"] = "1";
+            foreach (var refused in new[] { stranger.GetAsync("/Shipping/OnGetShippingAllByPharmacy?IdPharmacy=" + pharmacy), stranger.GetAsync("/Shipping/OnGetShippingById?Id=" + moto),
+                PostAsync(stranger, "/Shipping/OnAddShipping", Fields("AJENO", "1")), PostAsync(stranger, "/Shipping/OnUpdateShipping", edit),
+                PostAsync(stranger, "/Shipping/OnDeleteShipping", new Dictionary<string, string> { { "Id", moto.ToString() } }), client.GetAsync("/Shipping/OnDeleteShipping?Id=" + moto) })
+            {
+                Assert.NotEqual(HttpStatusCode.OK, (await refused).StatusCode);
+            }
+            Assert.Equal(15.75m, await SiteFactory.ScalarAsync("SELECT NMONTO FROM FARMACIAENVIO WHERE IENVIO = @i", ("@i", moto)));
+            Assert.Equal(2L, await SiteFactory.ScalarAsync("SELECT COUNT(*) FROM FARMACIAENVIO WHERE IFARMACIA = @f", ("@f", pharmacy)));
+
+            var delete = new Dictionary<string, string> { { "Id", moto.ToString() } };
+            Assert.True((await JsonAsync(PostAsync(client, "/Shipping/OnDeleteShipping", delete))).GetProperty("success").GetBoolean());
+            Assert.False((await JsonAsync(PostAsync(client, "/Shipping/OnDeleteShipping", delete))).GetProperty("success").GetBoolean());
             Assert.DoesNotContain("MOTO", await client.GetStringAsync("/Shipping/OnGetShippingAllByPharmacy?IdPharmacy=" + pharmacy));
         }
 
@@ -215,10 +229,23 @@ namespace Obvaria.Tests
             Assert.True((await JsonAsync(PostAsync(client, "/SocialMedia/OnUpdateRed", edit))).GetProperty("success").GetBoolean());
             Assert.Equal("https://www.instagram.com/farmacia.centro/?hl=es-la", await SiteFactory.ScalarAsync("SELECT VLINK FROM FARMACIAREDSOCIAL WHERE IRED = @r AND VNOMBRE = 'INSTAGRAM'", ("@r", red)));
             edit["IdPharmacy"] = (pharmacy + 100000).ToString();
-            Assert.False((await JsonAsync(PostAsync(client, "/SocialMedia/OnUpdateRed", edit))).GetProperty("success").GetBoolean());
+            Assert.Equal(HttpStatusCode.Forbidden, (await PostAsync(client, "/SocialMedia/OnUpdateRed", edit)).StatusCode);
 
-            Assert.True((await JsonAsync(client.GetAsync("/SocialMedia/OnDeleteRed?Id=" + red))).GetProperty("success").GetBoolean());
-            Assert.False((await JsonAsync(client.GetAsync("/SocialMedia/OnDeleteRed?Id=" + red))).GetProperty("success").GetBoolean());
+            // Another pharmacy's user changes nothing of this pharmacy's, a plain GET deletes nothing,
+            // and a user with no pharmacy sees the page with none.
+            var (stranger, _) = await SignInPharmacyAsync(await NewPharmacyAsync());
+            edit["IdPharmacy"] = pharmacy.ToString();
+            edit["Reference"] = "@ajena";
+            var delete = new Dictionary<string, string> { { "Id", red.ToString() } };
+            foreach (var refused in new[] { PostAsync(stranger, "/SocialMedia/OnUpdateRed", edit), PostAsync(stranger, "/SocialMedia/OnDeleteRed", delete), client.GetAsync("/SocialMedia/OnDeleteRed?Id=" + red) })
+            {
+                Assert.NotEqual(HttpStatusCode.OK, (await refused).StatusCode);
+            }
+            Assert.Equal("@farmacia.centro", await SiteFactory.ScalarAsync("SELECT VREFERENCIA FROM FARMACIAREDSOCIAL WHERE IRED = @r", ("@r", red)));
+            Assert.Equal(HttpStatusCode.OK, (await (await _site.SignInAsync()).GetAsync("/SocialMedia/Index")).StatusCode);
+
+            Assert.True((await JsonAsync(PostAsync(client, "/SocialMedia/OnDeleteRed", delete))).GetProperty("success").GetBoolean());
+            Assert.False((await JsonAsync(PostAsync(client, "/SocialMedia/OnDeleteRed", delete))).GetProperty("success").GetBoolean());
         }
 
         [Fact]
@@ -235,7 +262,9 @@ namespace Obvaria.Tests
             Assert.Contains("label label-primary", page);
             var admin = await _site.SignInAsync();
             Assert.Contains(email, await (await PostAsync(admin, "/Clients/OnClientsIndex", new Dictionary<string, string> { { "IdPharmacy", pharmacy.ToString() } })).Content.ReadAsStringAsync());
-            Assert.Contains(email, await admin.GetStringAsync("/Clients/OnGetClients"));
+            string reloaded = await admin.GetStringAsync("/Clients/OnGetClients");
+            Assert.Contains(email, reloaded);
+            Assert.Contains("<th>Estatus</th>", reloaded);
             Assert.Contains("value=\"V12345678\"", await client.GetStringAsync("/Clients/OnGetById?Id=" + id));
 
             var fields = new Dictionary<string, string> { { "Id", id.ToString() }, { "Name", "Ana María" }, { "LastName", "Pérez" }, { "CedRif", "V12345678" },

@@ -166,7 +166,10 @@ namespace Obvaria.Tests
 
             Assert.True(Success(await Json(Post(client, "/DeliveryResource/AddCategory", ("vDescripcion", category)))));
             long c = await Id("SELECT ICATEGORIA FROM RECURSOCATEGORIA WHERE VDESCRIPCION = @n", ("@n", category));
-            Assert.Contains(category, Row(await Html(Post(client, "/DeliveryResource/DataTableCategory")), "category-icon_" + c + "\""));
+            string categories = await Html(Post(client, "/DeliveryResource/DataTableCategory"));
+            Assert.Contains(category, Row(categories, "category-icon_" + c + "\""));
+            // Each expanded category gets a message box of its own.
+            Assert.Contains("$('#message-table-box-' + iCategory).html(datatable)", categories);
             Assert.Equal(category, (await Json(Post(client, "/DeliveryResource/GetCategory", ("iCategoria", c.ToString())))).GetProperty("vDescripcion").GetString());
             Assert.Equal(c, (await Json(Post(client, "/DeliveryResource/GetCategories", ("vDescripcion", category)))).EnumerateArray().Single().GetProperty("iCategoria").GetInt64());
             Assert.Contains("value=\"" + category + "\"", await Html(Post(client, "/DeliveryResource/EditCategoryModal", ("iCategoria", c.ToString()), ("vDescripcion", category))));
@@ -348,6 +351,9 @@ namespace Obvaria.Tests
             string page = await chainClient.GetStringAsync("/DeliveryReport/DeliveryXFarmacia");
             string nothingPicked = await Html(Post(chainClient, "/DeliveryReport/DataTableVentasXFarmacia", ("Desde", "2021/05/03"), ("Hasta", "2021/05/03")));
             var sellers = (await Json(Post(chainClient, "/DeliveryReport/ConsultarVendedores"))).EnumerateArray().Select(x => x.GetProperty("iUsuario").GetInt64()).ToList();
+            var outsidePicked = ("FarmaciasSeleccionadas[]", f3.ToString());
+            string chainPickedOutside = await Html(Post(chainClient, "/DeliveryReport/DataTableVentasXFarmacia", ("Desde", "2021/05/03"), ("Hasta", "2021/05/03"), outsidePicked));
+            string pharmacyPickedOutside = await Html(Post(pharmacyClient, "/DeliveryReport/DataTableVentasXFarmacia", ("Desde", "2021/05/03"), ("Hasta", "2021/05/03"), outsidePicked));
 
             Assert.Equal(new[] { f1, f2 }.OrderBy(x => x), ofChain.EnumerateArray().Select(x => x.GetProperty("id").GetInt64()).OrderBy(x => x));
             Assert.Equal(new[] { f1, f2 }.OrderBy(x => x), scoped.EnumerateArray().Select(x => x.GetProperty("id").GetInt64()).OrderBy(x => x));
@@ -356,6 +362,9 @@ namespace Obvaria.Tests
             Assert.DoesNotContain(outside, nothingPicked);
             Assert.Contains(insideSeller, sellers);
             Assert.DoesNotContain(outsideSeller, sellers);
+            Assert.Contains(inside, chainPickedOutside);
+            Assert.DoesNotContain(outside, chainPickedOutside);
+            Assert.DoesNotContain(outside, pharmacyPickedOutside);
             Assert.Contains("/DeliveryReport/ObtenerIdFarmacia", await pharmacyClient.GetStringAsync("/DeliveryReport/DeliveryXFarmacia"));
             Assert.Contains("value=CADENA", page);
             Assert.DoesNotContain("src=\"http", page);

@@ -2,12 +2,14 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.Extensions.DependencyInjection;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
@@ -150,6 +152,20 @@ namespace Obvaria.Tests
         }
 
         [Fact]
+        public async Task CreateNewOrder_OfAPharmacyUser_IsTakenForItsOwnPharmacy()
+        {
+            var (own, product, _) = await NewPharmacyWithProductAsync();
+            var (other, _, _) = await NewPharmacyWithProductAsync();
+            string login = SiteFactory.Unique("farm");
+            await SiteFactory.ScalarAsync("INSERT INTO USUARIO (VLOGIN, VNOMBRE, VPASSWORD, IGRUPO, IFARMACIA) VALUES (@l, @l, @p, 4, @f)", ("@l", login), ("@p", BCrypt.Net.BCrypt.HashPassword("Farmacia2026*", 4)), ("@f", own));
+            var client = await _site.SignInAsync(login, "Farmacia2026*");
+            string reference = await NewClientAsync();
+
+            Assert.True((await CreateOrderAsync(client, other, reference, product, 1)).GetProperty("success").GetBoolean());
+            Assert.Equal(own, Convert.ToInt32(await SiteFactory.ScalarAsync("SELECT o.IFARMACIA FROM ORDENDELIVERY o WHERE o.VREFERENCIA = @r", ("@r", reference))));
+        }
+
+        [Fact]
         public async Task ProductSearchModal_FindsTheProductInThePharmacies_AndRecordsUnmetDemand()
         {
             var admin = await _site.SignInAsync();
@@ -193,6 +209,11 @@ namespace Obvaria.Tests
             Assert.Equal(url, attachment.GetProperty("vAdjunto").GetString());
             Assert.True((await JsonAsync(PostAsync(admin, "/Delivery/DeleteAttachment", ("attachmentId", attachment.GetProperty("iOrdenDeliveryAdjunto").GetInt64())))).GetProperty("success").GetBoolean());
             Assert.Equal(0, (await JsonAsync(PostAsync(admin, "/Delivery/GetAttachment", ("orderId", order)))).GetArrayLength());
+
+            // A line still dispatched with no units keeps its unit total (100.00 + 16.00 of VAT).
+            await SiteFactory.ScalarAsync("UPDATE ORDENDELIVERYDET d SET d.ICANTIDAD = 0, d.NALICUOTATOTAL = 0, d.NMONTO = 0, d.NMONTOTOTAL = 0 WHERE d.IORDENDELIVERY = @o", ("@o", order));
+            string zero = await admin.GetStringAsync(fromNotification.Headers.Location.OriginalString);
+            Assert.Equal(116m, decimal.Parse(Regex.Match(zero, "data-total-unitario=\"([^\"]+)\"").Groups[1].Value, CultureInfo.InvariantCulture));
         }
 
         /// <summary>
@@ -292,7 +313,7 @@ namespace Obvaria.Tests
         {
             var admin = await _site.SignInAsync();
             byte[] picture = { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 };
-            var form = new MultipartFormDataContent { { new ByteArrayContent(picture), "file", "receta.png" } };
+            var form = new MultipartFormDataContent { { new ByteArrayContent(picture), "file", "receta.PNG" } };
             string root = _site.Services.GetRequiredService<IWebHostEnvironment>().ContentRootPath;
             string working = Directory.GetCurrentDirectory();
             Directory.SetCurrentDirectory(root);
@@ -306,7 +327,7 @@ namespace Obvaria.Tests
                 Directory.SetCurrentDirectory(working);
             }
 
-            Assert.Matches("^http://localhost/Files/[0-9a-f-]{36}\\.png$", url);
+            Assert.Matches("^http://localhost/Files/[0-9a-f-]{36}\\.PNG$", url);
             string file = Path.Combine(root, "wwwroot", "Files", url.Substring(url.LastIndexOf('/') + 1));
             Assert.Equal(picture, File.ReadAllBytes(file));
             Assert.Equal(picture, await admin.GetByteArrayAsync(new Uri(url).AbsolutePath));

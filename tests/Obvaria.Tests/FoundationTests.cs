@@ -84,5 +84,24 @@ namespace Obvaria.Tests
                 Assert.Null(user.Name);
             }
         }
+
+        [Fact]
+        public void DataBase_TagsTheApplicationName_UnderTheAppKeyAlone()
+        {
+            ActiveApp.Name = "Web";
+            try
+            {
+                using (var tagged = new SqlData("Server=apphost;Database=myapp;App=Old"))
+                using (var untagged = new SqlData("Server=apphost;Database=myapp"))
+                {
+                    Assert.Equal("Server=apphost;Database=myapp;App=Web", tagged.ObtenerStringConnection());
+                    Assert.Equal("Server=apphost;Database=myapp;App=Web", untagged.ObtenerStringConnection());
+                }
+            }
+            finally
+            {
+                ActiveApp.Name = string.Empty;
+            }
+        }
     }
 }

@@ -83,7 +83,9 @@ namespace Obvaria.Tests
             Assert.True(updated.GetProperty("success").GetBoolean());
             Assert.Equal(name.ToUpper() + "B", await SiteFactory.ScalarAsync("SELECT VDESCRIPCION FROM CORPORACION WHERE ICORPORACION = @i", ("@i", id)));
 
-            Assert.True((await Json(client.GetAsync("/Corporacion/OnDeleteCorporacion?Id=" + id))).GetProperty("success").GetBoolean());
+            Assert.NotEqual(HttpStatusCode.OK, (await client.GetAsync("/Corporacion/OnDeleteCorporacion?Id=" + id)).StatusCode);
+            Assert.NotNull(await SiteFactory.ScalarAsync("SELECT 1 FROM CORPORACION WHERE ICORPORACION = @i", ("@i", id)));
+            Assert.True((await Json(Post(client, "/Corporacion/OnDeleteCorporacion", new Dictionary<string, string> { { "Id", id.ToString() } }))).GetProperty("success").GetBoolean());
             Assert.Null(await SiteFactory.ScalarAsync("SELECT 1 FROM CORPORACION WHERE ICORPORACION = @i", ("@i", id)));
         }
 
@@ -105,11 +107,15 @@ namespace Obvaria.Tests
             var all = await Json(client.PostAsync("/Cadena/OnSelectCadenas", null));
             Assert.Equal(corpId, all.EnumerateArray().Single(x => x.GetProperty("id").GetInt64() == id).GetProperty("corporacion").GetProperty("id").GetInt64());
             Assert.Contains("selected=\"selected\" value=\"" + corpId + "\"", await client.GetStringAsync("/Cadena/OnGetById?Id=" + id));
+            long alone = Convert.ToInt64(await SiteFactory.ScalarAsync("INSERT INTO CADENA (VDESCRIPCION) VALUES (@n); SELECT LAST_INSERT_ID();", ("@n", SiteFactory.Unique("CAD"))));
+            Assert.Contains("id=\"form1\"", await client.GetStringAsync("/Cadena/OnGetById?Id=" + alone));
 
             await Post(client, "/Cadena/OnUpdateCadena", new Dictionary<string, string> { { "Id", id.ToString() }, { "Name", name + "b" }, { "Corporacion.Id", corpId.ToString() } });
             Assert.Equal(name.ToUpper() + "B", await SiteFactory.ScalarAsync("SELECT VDESCRIPCION FROM CADENA WHERE ICADENA = @i", ("@i", id)));
 
-            Assert.True((await Json(client.GetAsync("/Cadena/OnDeleteCadena?Id=" + id))).GetProperty("success").GetBoolean());
+            Assert.NotEqual(HttpStatusCode.OK, (await client.GetAsync("/Cadena/OnDeleteCadena?Id=" + id)).StatusCode);
+            Assert.NotNull(await SiteFactory.ScalarAsync("SELECT 1 FROM CADENA WHERE ICADENA = @i", ("@i", id)));
+            Assert.True((await Json(Post(client, "/Cadena/OnDeleteCadena", new Dictionary<string, string> { { "Id", id.ToString() } }))).GetProperty("success").GetBoolean());
             Assert.Null(await SiteFactory.ScalarAsync("SELECT 1 FROM CADENA WHERE ICADENA = @i", ("@i", id)));
         }
 
@@ -142,11 +148,11 @@ namespace Obvaria.Tests
                 await Json(Post(client, "/Cadena/OnSaveCadena", new Dictionary<string, string> { { "Name", SiteFactory.Unique("cad") }, { "Corporacion.Id", "0" } })),
                 await Json(Post(client, "/Zone/AddZone", new Dictionary<string, string> { { "VDescripcion", zone } })),
                 await Json(Post(client, "/Pharmacy/AgregarFarmacia", noCityForm)),
-                await Json(client.GetAsync("/Corporacion/OnDeleteCorporacion?Id=" + corpId)),
-                await Json(client.GetAsync("/Cadena/OnDeleteCadena?Id=" + cadId)),
-                await Json(client.GetAsync("/Zone/DeleteZone?Id=" + zoneId)),
-                await Json(client.GetAsync("/Corporacion/OnDeleteCorporacion?Id=" + userCorpId)),
-                await Json(client.GetAsync("/Cadena/OnDeleteCadena?Id=" + userCadId)),
+                await Json(Post(client, "/Corporacion/OnDeleteCorporacion", new Dictionary<string, string> { { "Id", corpId.ToString() } })),
+                await Json(Post(client, "/Cadena/OnDeleteCadena", new Dictionary<string, string> { { "Id", cadId.ToString() } })),
+                await Json(Post(client, "/Zone/DeleteZone", new Dictionary<string, string> { { "Id", zoneId.ToString() } })),
+                await Json(Post(client, "/Corporacion/OnDeleteCorporacion", new Dictionary<string, string> { { "Id", userCorpId.ToString() } })),
+                await Json(Post(client, "/Cadena/OnDeleteCadena", new Dictionary<string, string> { { "Id", userCadId.ToString() } })),
             };
 
             Assert.All(refused, x => Assert.False(x.GetProperty("success").GetBoolean()));
@@ -187,13 +193,17 @@ namespace Obvaria.Tests
             Assert.Equal("MARACAIBO", pharmacy.GetProperty("city").GetProperty("name").GetString());
             Assert.Equal(Convert.ToInt64(odooId), pharmacy.GetProperty("obvariaOdooId").GetInt64());
 
-            Assert.True((await Json(client.GetAsync("/Pharmacy/GenerarKey?Id=" + id))).GetProperty("success").GetBoolean());
+            Assert.NotEqual(HttpStatusCode.OK, (await client.GetAsync("/Pharmacy/GenerarKey?Id=" + id)).StatusCode);
+            Assert.Equal(key, await SiteFactory.ScalarAsync("SELECT VKEY FROM FARMACIA WHERE IFARMACIA = @i", ("@i", id)));
+            Assert.True((await Json(Post(client, "/Pharmacy/GenerarKey", new Dictionary<string, string> { { "Id", id.ToString() } }))).GetProperty("success").GetBoolean());
             Assert.NotEqual(key, await SiteFactory.ScalarAsync("SELECT VKEY FROM FARMACIA WHERE IFARMACIA = @i", ("@i", id)));
             var detail = await Post(client, "/Pharmacy/PharmacyDetail", new Dictionary<string, string> { { "IdPharmacy", id.ToString() } });
             Assert.Equal(HttpStatusCode.OK, detail.StatusCode);
             Assert.Contains("pharmacy-detail", await detail.Content.ReadAsStringAsync());
 
-            Assert.True((await Json(client.GetAsync("/Pharmacy/EliminarFarmacia?Id=" + id))).GetProperty("success").GetBoolean());
+            Assert.NotEqual(HttpStatusCode.OK, (await client.GetAsync("/Pharmacy/EliminarFarmacia?Id=" + id)).StatusCode);
+            Assert.NotNull(await SiteFactory.ScalarAsync("SELECT 1 FROM FARMACIA WHERE IFARMACIA = @i", ("@i", id)));
+            Assert.True((await Json(Post(client, "/Pharmacy/EliminarFarmacia", new Dictionary<string, string> { { "Id", id.ToString() } }))).GetProperty("success").GetBoolean());
             Assert.Null(await SiteFactory.ScalarAsync("SELECT 1 FROM FARMACIA WHERE IFARMACIA = @i", ("@i", id)));
         }
 
@@ -279,7 +289,12 @@ namespace Obvaria.Tests
             await Post(client, "/Zone/EditZone", new Dictionary<string, string> { { "IZona", id.ToString() }, { "VDescripcion", name + "b" } });
             Assert.Equal(name.ToUpper() + "B", await SiteFactory.ScalarAsync("SELECT VDESCRIPCION FROM ZONA WHERE IZONA = @i", ("@i", id)));
 
-            Assert.True((await Json(client.GetAsync("/Zone/DeleteZone?Id=" + id))).GetProperty("success").GetBoolean());
+            Assert.NotEqual(HttpStatusCode.OK, (await client.GetAsync("/Zone/EditZone?IZona=" + id + "&VDescripcion=" + name + "c")).StatusCode);
+            Assert.NotEqual(HttpStatusCode.OK, (await client.GetAsync("/Zone/DeleteZone?Id=" + id)).StatusCode);
+            Assert.NotEqual(HttpStatusCode.OK, (await client.GetAsync("/Zone/AddZone?VDescripcion=" + name + "d")).StatusCode);
+            Assert.Equal(1L, await SiteFactory.ScalarAsync("SELECT COUNT(*) FROM ZONA WHERE VDESCRIPCION LIKE @n", ("@n", name.ToUpper() + "%")));
+            Assert.NotNull(await SiteFactory.ScalarAsync("SELECT 1 FROM ZONA WHERE IZONA = @i AND VDESCRIPCION = @n", ("@i", id), ("@n", name.ToUpper() + "B")));
+            Assert.True((await Json(Post(client, "/Zone/DeleteZone", new Dictionary<string, string> { { "Id", id.ToString() } }))).GetProperty("success").GetBoolean());
             Assert.Null(await SiteFactory.ScalarAsync("SELECT 1 FROM ZONA WHERE IZONA = @i", ("@i", id)));
         }
 
@@ -297,7 +312,9 @@ namespace Obvaria.Tests
             Assert.Equal("v1", (await Json(client.GetAsync("/Parameter/GetById?Id=" + id))).GetProperty("value").GetString());
             await Post(client, "/Parameter/Update", new Dictionary<string, string> { { "Id", id.ToString() }, { "Name", name }, { "Description", "d" }, { "Type", "STRING" }, { "Value", "v2" } });
             Assert.Equal("v2", await SiteFactory.ScalarAsync("SELECT VVALOR FROM CONFIGURACIONGENERAL WHERE ICONFIGURACION = @i", ("@i", id)));
-            Assert.True((await Json(client.GetAsync("/Parameter/Delete?Id=" + id))).GetProperty("success").GetBoolean());
+            Assert.NotEqual(HttpStatusCode.OK, (await client.GetAsync("/Parameter/Delete?Id=" + id)).StatusCode);
+            Assert.NotNull(await SiteFactory.ScalarAsync("SELECT 1 FROM CONFIGURACIONGENERAL WHERE ICONFIGURACION = @i", ("@i", id)));
+            Assert.True((await Json(Post(client, "/Parameter/Delete", new Dictionary<string, string> { { "Id", id.ToString() } }))).GetProperty("success").GetBoolean());
             Assert.Null(await SiteFactory.ScalarAsync("SELECT 1 FROM CONFIGURACIONGENERAL WHERE ICONFIGURACION = @i", ("@i", id)));
 
             var rate = await Json(client.GetAsync("/Parameter/GetDollarRate"));

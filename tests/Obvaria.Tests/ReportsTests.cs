@@ -71,11 +71,11 @@ namespace Obvaria.Tests
             return w;
         }
 
-        private async Task<HttpClient> SignInAsAsync(string group, int? pharmacy, int? cadena)
+        private async Task<HttpClient> SignInAsAsync(string group, int? pharmacy, int? cadena, int? corporacion = null)
         {
             string login = SiteFactory.Unique("rpt");
-            await SiteFactory.ScalarAsync("INSERT INTO USUARIO (VLOGIN, VNOMBRE, VPASSWORD, IGRUPO, IFARMACIA, ICADENA) SELECT @l, @l, u.VPASSWORD, g.IGRUPO, @f, @c FROM USUARIO u, GRUPO g WHERE u.VLOGIN = 'admin' AND g.VNOMBRE = @g",
-                ("@l", login), ("@g", group), ("@f", pharmacy), ("@c", cadena));
+            await SiteFactory.ScalarAsync("INSERT INTO USUARIO (VLOGIN, VNOMBRE, VPASSWORD, IGRUPO, IFARMACIA, ICADENA, ICORPORACION) SELECT @l, @l, u.VPASSWORD, g.IGRUPO, @f, @c, @o FROM USUARIO u, GRUPO g WHERE u.VLOGIN = 'admin' AND g.VNOMBRE = @g",
+                ("@l", login), ("@g", group), ("@f", pharmacy), ("@c", cadena), ("@o", corporacion));
             return await _site.SignInAsync(login, SiteFactory.AdminPassword);
         }
 
@@ -314,6 +314,17 @@ namespace Obvaria.Tests
             Assert.Contains("<td>7</td>", await PostAsync(admin, "/Ventas/DataTableVentas", ("Id", w.C), ("FechaDesde", Desde), ("FechaHasta", Hasta)));
             Assert.Contains(w.Factura, await PostAsync(pharmacyUser, "/Compras/DataTableCompras", ("Id", w.C), ("FechaDesde", Desde), ("FechaHasta", Hasta)));
             Assert.Contains(w.Gtin2, await PostAsync(pharmacyUser, "/Inventory/DataTableInventory", ("Id", w.C)));
+
+            // The purchases drill-down answers only for the user's own pharmacy.
+            var other = await SignInAsAsync("FARMACIA", w.C, null);
+            Func<HttpClient, string, Task<HttpResponseMessage>> drill = (client, action) => client.PostAsync("/Reportes/" + action, new FormUrlEncodedContent(new Dictionary<string, string> {
+                { "Desde", Desde }, { "Hasta", Hasta }, { "TipoMoneda", "VES" }, { "iFarmacia", w.A.ToString() }, { "iProveedor", w.Proveedor.ToString() }, { "iFactura", "\n" + w.Factura + "\n" } }));
+            foreach (string action in new[] { "DataTableComprasClientesProveedor", "DataTableProveedorFacturas", "DataTableDetalleFactura" })
+            {
+                Assert.Equal(HttpStatusCode.Forbidden, (await drill(other, action)).StatusCode);
+                Assert.Equal(HttpStatusCode.OK, (await drill(pharmacyUser, action)).StatusCode);
+            }
+            Assert.Contains(w.NameProveedor, await (await drill(pharmacyUser, "DataTableComprasClientesProveedor")).Content.ReadAsStringAsync());
         }
 
         [Fact]
@@ -331,6 +342,27 @@ namespace Obvaria.Tests
             string picked = await ReportAsync(chainUser, "DataTableVentas", "VES", w.B);
             Assert.Contains(w.NameB, picked);
             Assert.DoesNotContain(w.NameA, picked);
+            Assert.DoesNotContain(w.NameC, await ReportAsync(chainUser, "DataTableVentas", "VES", w.C));
+        }
+
+        [Fact]
+        public async Task CorporationUser_GetsThePharmaciesOfItsCorporationOnly()
+        {
+            var w = await NewWorldAsync();
+            int corporacion = await IdAsync("INSERT INTO CORPORACION (VDESCRIPCION) VALUES (@n)", ("@n", SiteFactory.Unique("CORPORACION ")));
+            await SiteFactory.ScalarAsync("UPDATE CADENA SET ICORPORACION = @o WHERE ICADENA = @c", ("@o", corporacion), ("@c", w.Cadena));
+            var corporationUser = await SignInAsAsync("CORPORACION", null, null, corporacion);
+
+            foreach (string html in new[] { await ReportAsync(corporationUser, "DataTableVentas", "VES"), await ReportAsync(corporationUser, "DataTableVentas", "VES", w.C) })
+            {
+                Assert.Contains(w.NameA, html);
+                Assert.Contains(w.NameB, html);
+                Assert.DoesNotContain(w.NameC, html);
+            }
+            string picked = await ReportAsync(corporationUser, "DataTableVentas", "VES", w.B, w.C);
+            Assert.Contains(w.NameB, picked);
+            Assert.DoesNotContain(w.NameA, picked);
+            Assert.DoesNotContain(w.NameC, picked);
         }
     }
 }

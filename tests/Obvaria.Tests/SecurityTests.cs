@@ -101,7 +101,21 @@ namespace Obvaria.Tests
             string recoverPasswordId = Regex.Match(form, "name=\"RecoverPasswordId\" value=\"(\\d+)\"").Groups[1].Value;
             Assert.Contains("name=\"UserId\" value=\"" + user.UserId + "\"", form);
 
-            var changed = await SiteFactory.PostFormAsync(client, link, "/Login/ChangePassword", new Dictionary<string, string> { { "UserId", user.UserId.ToString() }, { "RecoverPasswordId", recoverPasswordId }, { "Password", "Recuperada2026*" } });
+            string guid = link.Substring(link.IndexOf("id=") + 3);
+            Assert.Contains("name=\"Guid\" value=\"" + guid + "\"", form);
+
+            // Without the link's token, or with it for another user, nothing changes.
+            var fields = new Dictionary<string, string> { { "UserId", user.UserId.ToString() }, { "RecoverPasswordId", recoverPasswordId }, { "Password", "Ajena2026*" } };
+            var forged = await SiteFactory.PostFormAsync(client, link, "/Login/ChangePassword", fields);
+            Assert.Contains("success=False", forged.Headers.Location.OriginalString);
+            User other = await NewUserAsync("Otra2026*");
+            fields["Guid"] = guid;
+            fields["UserId"] = other.UserId.ToString();
+            Assert.Contains("success=False", (await SiteFactory.PostFormAsync(client, link, "/Login/ChangePassword", fields)).Headers.Location.OriginalString);
+            Assert.True(await CanSignInAsync(user.Login, "Olvidada2026*"));
+            Assert.True(await CanSignInAsync(other.Login, "Otra2026*"));
+
+            var changed = await SiteFactory.PostFormAsync(client, link, "/Login/ChangePassword", new Dictionary<string, string> { { "UserId", user.UserId.ToString() }, { "RecoverPasswordId", recoverPasswordId }, { "Guid", guid }, { "Password", "Recuperada2026*" } });
 
             Assert.Contains("success=True", changed.Headers.Location.OriginalString);
             Assert.Contains("Clave cambiada", await client.GetStringAsync(changed.Headers.Location.OriginalString));
@@ -150,6 +164,8 @@ namespace Obvaria.Tests
             Assert.Contains(name + "x", await client.GetStringAsync("/Home/Index"));
             Assert.Contains(name + "x", await client.GetStringAsync("/Menu/GetById?menuId=" + menuId));
 
+            Assert.NotEqual(HttpStatusCode.OK, (await client.GetAsync("/Menu/Delete?menuId=" + menuId)).StatusCode);
+            Assert.Contains(name + "x", await client.GetStringAsync("/Home/Index"));
             Assert.True((await PostJsonAsync(client, "/Menu/Delete", new Dictionary<string, string> { { "menuId", menuId.ToString() } })).GetBoolean());
             Assert.DoesNotContain(name, await client.GetStringAsync("/Home/Index"));
             Assert.DoesNotContain(name, await client.GetStringAsync("/Menu/GetAll"));

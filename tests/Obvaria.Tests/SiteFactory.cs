@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using MySqlConnector;
 using System;
@@ -26,6 +27,8 @@ namespace Obvaria.Tests
         protected override void ConfigureWebHost(IWebHostBuilder builder)
         {
             builder.UseSolutionRelativeContentRoot("003_WebSiteObvaria/src");
+            // Every test client calls from one address; the per-address limit is for visitors, not for the suite.
+            builder.ConfigureAppConfiguration((context, configuration) => configuration.AddInMemoryCollection(new Dictionary<string, string> { { "IpRateLimiting:GeneralRules:0:Limit", "100000" } }));
         }
 
         public HttpClient CreateAnonymousClient()

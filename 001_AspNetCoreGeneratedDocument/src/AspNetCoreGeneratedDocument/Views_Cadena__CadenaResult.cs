@@ -159,7 +159,7 @@ namespace AspNetCoreGeneratedDocument
 
         function EliminarCadena(Id) {
                 ShowLoading('Procesando...');
-                $.get('");
+                $.post('");
                   Write(Url.Action("OnDeleteCadena", "Cadena"));
 
             // The list reloads and the success notice appears only when responseIsValid accepts

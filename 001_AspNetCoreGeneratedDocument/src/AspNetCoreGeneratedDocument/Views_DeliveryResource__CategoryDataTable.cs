@@ -420,8 +420,8 @@ WriteAttributeValue("", 2664, item.ICategoria, 2664, 21, false);
                 { extend: 'copy' },
                 { extend: 'csv' },
      ");
-            // Expanding a row swaps the arrow icon, adds a child row holding #message-table-box
-            // and loads that category's messages into it. Collapsing only hides the child row, so
+            // Expanding a row swaps the arrow icon, adds a child row holding
+            // #message-table-box-{category} and loads that category's messages into it. Collapsing only hides the child row, so
             // the next expansion fetches the messages again.
             WriteLiteral(@"           { extend: 'excel', title: 'ExampleFile' },
                 { extend: 'pdf', title: 'ExampleFile' },
@@ -457,7 +457,7 @@ WriteAttributeValue("", 2664, item.ICategoria, 2664, 21, false);
 
                 const id = icon.attr('id').split('_')[1];
 
-                row.child('<div id=""message-table-box""></div>').show();
+                row.child('<div id=""message-table-box-' + id + '""></div>').show();
                 await GetMessageTable(id);
             }
         });
@@ -478,7 +478,7 @@ WriteAttributeValue("", 2664, item.ICategoria, 2664, 21, false);
             // The server answers with the message table's HTML, which replaces the box content. On
             // failure the box keeps whatever it held, and an error notification is shown.
             WriteLiteral(@"', { iCategoria: iCategory});
-                $('#message-table-box').html(datatable);
+                $('#message-table-box-' + iCategory).html(datatable);
             } catch (error) {
                 ShowNotificationError('No fue posible obtener los mensajes.');
                 console.error(error);
@@ -574,7 +574,7 @@ WriteAttributeValue("", 2664, item.ICategoria, 2664, 21, false);
                     return;
                 }
 
-                $('#new-message-description').val('');
+                $('#edit-message-description').val('');
                 $('#mdlEditMessage').modal('hide');
                 ShowNotificationSuccess('El mensaje fue actualizado con éxito.');
                 await GetMessageTable(iCategoria);

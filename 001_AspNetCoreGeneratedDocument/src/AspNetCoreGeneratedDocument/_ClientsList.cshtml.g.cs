@@ -39,6 +39,9 @@ using Microsoft.AspNetCore.Mvc.TagHelpers;
         {
             WriteLiteral(@"
 <table class=""table table-hover dataTables-Clients"">
+    <thead>
+        <tr><th>Estatus</th><th>Cliente</th><th>Correo</th><th>Teléfono</th><th></th></tr>
+    </thead>
     <tbody>
 
 ");

@@ -217,7 +217,7 @@ using Obvaria.Core.FrameWork.Models;
 
         function EliminarCorporacion(Id) {
                 ShowLoading('Procesando...');
-                $.get('");
+                $.post('");
 #line 102 "/Views/Corporacion/_CorporacionResult.cshtml"
                   // The route is resolved when the page renders. The delete runs only from the Yes
                   // choice of the confirmation, and reloads the table only when responseIsValid

@@ -53,14 +53,14 @@ namespace AspNetCoreGeneratedDocument
                     // Amount is dispatched quantity times price, so montoUnitario works back to
                     // the price. For example, 3 × 12.50 = 37.50, and 37.50 / 3 = 12.50.
                     decimal totalUnitario = (decimal)item.ICantidad * item.NPrecio;
-                    decimal montoUnitario = item.ICantidad > 0 ? totalUnitario / (decimal)item.ICantidad : 0;
+                    decimal montoUnitario = item.ICantidad > 0 ? totalUnitario / (decimal)item.ICantidad : item.NPrecio;
                     // The unit values divide stored totals by the dispatched quantity. A zero
-                    // quantity stores 0 for all three, so any quantity typed later into that row
-                    // still totals 0.
-                    decimal ivaUnitario = item.ICantidad > 0 ? (decimal)item.NAlicuotaTotal / (decimal)item.ICantidad : 0;
+                    // quantity takes the line's unit price and unit VAT, so a quantity typed later
+                    // into that row still totals.
+                    decimal ivaUnitario = item.ICantidad > 0 ? (decimal)item.NAlicuotaTotal / (decimal)item.ICantidad : item.NAlicuota;
                     // Per-unit total including VAT. For example, a stored total of 43.50 over 3
                     // units gives 14.50.
-                    decimal totalUnitarioFinal = item.ICantidad > 0 ? (decimal)item.NMontoTotal / (decimal)item.ICantidad : 0;
+                    decimal totalUnitarioFinal = item.ICantidad > 0 ? (decimal)item.NMontoTotal / (decimal)item.ICantidad : item.NPrecio + item.NAlicuota;
 
 #line default
 #line hidden
@@ -181,11 +181,11 @@ WriteAttributeValue("", 2864, item.NAlicuota, 2864, 19, false);
             WriteLiteral(" class=\"order-detail-iva\"\r\n                                  data-iva-unitario=\"");
 #nullable restore
 #line 53 "/Views/DeliveryViewOrder/_OrderProductsDataTable.cshtml"
-                                              // "F2" with the invariant culture keeps a dot
-                                              // decimal and no group separator, so the script's
-                                              // parseFloat reads the whole value. "n2" would write
-                                              // 1234.5 as "1,234.50", which parseFloat reads as 1.
-                                              Write(ivaUnitario.ToString("F2", CultureInfo.InvariantCulture));
+                                              // The invariant culture keeps a dot decimal and no
+                                              // group separator, so the script's parseFloat reads
+                                              // the whole value. "n2" would write 1234.5 as
+                                              // "1,234.50", which parseFloat reads as 1.
+                                              Write(ivaUnitario.ToString(CultureInfo.InvariantCulture));
 
 #line default
 #line hidden
@@ -201,7 +201,7 @@ WriteAttributeValue("", 2864, item.NAlicuota, 2864, 19, false);
             WriteLiteral("</span>\r\n                        </td>\r\n                        <td class=\"order-cell-detail-amount\" style=\"text-align: right;\">\r\n                            <span class=\"order-detail-amount\"\r\n                                  data-monto-unitario=\"");
 #nullable restore
 #line 56 "/Views/DeliveryViewOrder/_OrderProductsDataTable.cshtml"
-                                                  Write(montoUnitario.ToString("F2", CultureInfo.InvariantCulture));
+                                                  Write(montoUnitario.ToString(CultureInfo.InvariantCulture));
 
 #line default
 #line hidden
@@ -217,11 +217,10 @@ WriteAttributeValue("", 2864, item.NAlicuota, 2864, 19, false);
             WriteLiteral("\r\n                            </span>\r\n                        </td>\r\n                        <td class=\"order-cell-detail-total\" style=\"text-align: right;\">\r\n                            <span class=\"order-detail-total\"\r\n                                  data-total-unitario=\"");
 #nullable restore
 #line 61 "/Views/DeliveryViewOrder/_OrderProductsDataTable.cshtml"
-                                                 // Unit values are rounded to two decimals here, so
-                                                 // browser totals can differ from stored totals. For
-                                                 // example, 10.00 over 3 is stored as 3.33, and 3 ×
-                                                 // 3.33 = 9.99.
-                                                 Write(totalUnitarioFinal.ToString("F2", CultureInfo.InvariantCulture));
+                                                 // Unit values are written unrounded, so browser
+                                                 // totals match stored totals. For example, 10.00
+                                                 // over 3 gives 3.333..., and 3 × 3.333... shows 10.00.
+                                                 Write(totalUnitarioFinal.ToString(CultureInfo.InvariantCulture));
 
 #line default
 #line hidden

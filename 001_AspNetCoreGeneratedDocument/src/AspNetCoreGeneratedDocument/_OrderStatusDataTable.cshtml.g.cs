@@ -617,7 +617,7 @@ WriteAttributeValue("", 4134, item.IOrdenEstatus, 4134, 22, false);
                     return;
                 }
 
-                $('#new-message-description').val('');
+                $('#edit-status-name').val('');
                 $('#mdlEditMessage').one('hidden.bs.modal', () => GetMessageTable(IOrdenEstatus)).modal('hide');
                 ShowNotificationSuccess('El estado fue actualizado con éxito.');
                 return;

@@ -295,7 +295,7 @@ namespace AspNetCoreGeneratedDocument
 
         function EliminarFarmacia(Id) {
                 ShowLoading('Procesando...');
-                $.get('");
+                $.post('");
                   // The delete runs only after the user confirms, through the callback with the
                   // row's id. HideLoading runs in both done and fail so the overlay never stays
                   // up. On a response that responseIsValid rejects, nothing reloads and no success
@@ -323,7 +323,7 @@ namespace AspNetCoreGeneratedDocument
 
         function GenerarKey(Id) {
                 ShowLoading('Procesando...');
-                $.get('");
+                $.post('");
                   // The key is replaced on the server. The table is reloaded to show the new value
                   // because the cell text is not updated in place.
                   Write(Url.Action("GenerarKey", "Pharmacy"));

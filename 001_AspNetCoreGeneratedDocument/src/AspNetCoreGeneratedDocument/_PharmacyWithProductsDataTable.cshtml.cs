@@ -201,7 +201,7 @@ WriteAttributeValue("", 2382, item.IProducto, 2382, 19, false);
                               // The USD price is editable only for a service item when
                               // CanEditPrice is set. Every other row gets readonly and disabled,
                               // so a disabled input is left out of a normal form post.
-                              Write(!(item.BServicio && CanEditPrice) ? "readonly disabled style=background-color:#f9f9f9;border:1px_solid_#e5e6e7;" : "");
+                              Write(!(item.BServicio && CanEditPrice) ? "readonly disabled style=background-color:#f9f9f9;border-width:1px;border-style:solid;border-color:#e5e6e7;" : "");
 
 #line default
 #line hidden

@@ -247,7 +247,7 @@ WriteAttributeValue(" ", 738, xclras, 739, 7, false);
             var Id = $(this).attr('data-id');
             var name = $(this).attr('data-name');
             ShowModalNotificationYesNo(""Desea elim");
-            WriteLiteral("inar el registro?\", \"Procedera a eliminar la Red: \" + Id + \" - \" + name, \"Si\", \"No\", OnDeleteSocialMedia, Id);\r\n        });\r\n\r\n        function OnDeleteSocialMedia(Id) {\r\n            ShowLoading(\'Procesando...\');\r\n                \r\n            $.get(\'");
+            WriteLiteral("inar el registro?\", \"Procedera a eliminar la Red: \" + Id + \" - \" + name, \"Si\", \"No\", OnDeleteSocialMedia, Id);\r\n        });\r\n\r\n        function OnDeleteSocialMedia(Id) {\r\n            ShowLoading(\'Procesando...\');\r\n                \r\n            $.post(\'");
 #nullable restore
 #line 117 "D:\SelmeLio\Obvaria\SourceCode\Obvaria2020-Core\WebSiteObvaria-Core\WebSiteObvaria\Views\SocialMedia\_SocialMediaList.cshtml"
              Write(Url.Action("OnDeleteRed", "SocialMedia"));

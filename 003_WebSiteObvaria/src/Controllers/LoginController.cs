@@ -76,6 +76,13 @@ public class LoginController : Controller
         if (!ModelState.IsValid)
             return RedirectToAction("ChangePasswordInformation", new { success = false, message = "Datos de entrada inválidos." });
 
+        // The request stands only with the link's token, still active and unexpired, issued for
+        // that user and that recovery record.
+        var recoverData = await _recoverPasswordRepository.GetByGuid(request.Guid).ConfigureAwait(false);
+        if (recoverData == null || !recoverData.Active || recoverData.ExpirationDate < DateTime.Now
+            || recoverData.User.UserId != request.UserId || recoverData.RecoverPasswordId != request.RecoverPasswordId)
+            return RedirectToAction("ChangePasswordInformation", new { success = false, message = "Enlace invalido, por favor intente de nuevo o envie otra solicitud." });
+
         var result = await _authenticationService.ChangePasswordAsync(request.UserId, request.Password)
                                                 .ConfigureAwait(false);
 
@@ -171,4 +178,5 @@ public class ChangePasswordRequestDto
     public int UserId { get; set; }
     public string Password { get; set; }
     public int RecoverPasswordId { get; set; }
+    public string Guid { get; set; }
 }

@@ -112,7 +112,7 @@ namespace Helpers
         /// </summary>
         public async Task<bool> AddUserToSession(User User)
         {
-            DestroyUserSession();
+            await _httpContextAccessor.HttpContext.SignOutAsync(CookieAuthenticationDefaults.AuthenticationScheme);
             var claims = new List<Claim>();
             claims.Add(new Claim("id", User.UserId.ToString()));
             claims.Add(new Claim("user", User.Login));

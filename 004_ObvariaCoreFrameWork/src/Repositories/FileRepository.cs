@@ -23,7 +23,7 @@ namespace Obvaria.Core.FrameWork.Repositories
 
             string[] _lextensiones = new string[] { "png", "jpg", "pdf", "jpeg" };
 
-            if (!_lextensiones.Contains(Path.GetExtension(file.FileName).Substring(1, Path.GetExtension(file.FileName).Length - 1)))
+            if (!_lextensiones.Contains(Path.GetExtension(file.FileName).TrimStart('.').ToLowerInvariant()))
             {
                 throw new Exception($"El formato del archivo {Path.GetExtension(file.FileName)} es incorrecto.");
             }

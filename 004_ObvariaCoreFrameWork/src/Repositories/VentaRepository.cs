@@ -17,7 +17,7 @@ namespace Obvaria.Core.FrameWork.Repositories
         private readonly IConfiguration _configuration;
         private string _connectionString { get; set; }
 
-        public VentaRepository(IConfiguration configuration, ILogger<CompraRepository> logger)
+        public VentaRepository(IConfiguration configuration, ILogger<VentaRepository> logger)
         {
             _logger = logger;
             _configuration = configuration;

@@ -617,6 +617,7 @@ namespace WebSiteObvaria.Controllers.Delivery
                     .Where(x => x.Type == "IFARMACIA")
                     .FirstOrDefault()?.Value
                 : newOrder.IFarmacia.ToString();
+            newOrder.IFarmacia = int.Parse(userIdf);
 
             var farms = "<FARMACIASSELECCIONADAS><FARMACIA IFARMACIA=\"" + XmlAttr(userIdf) + "\"/></FARMACIASSELECCIONADAS>";
             var prods = "<PRODUCTOSSELECCIONADOS>" +

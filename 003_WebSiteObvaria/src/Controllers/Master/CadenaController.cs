@@ -96,7 +96,7 @@ namespace WebSiteObvaria.Controllers.Master
             if (lstcorporacion.Count > 0)
             {
                 selectItems.AddRange(new SelectList(lstcorporacion, "Id", "Name"));
-                selectItems.Where(x => x.Value == response.Corporacion.Id.ToString()).FirstOrDefault().Selected = true;
+                selectItems.Where(x => x.Value == response.Corporacion?.Id.ToString()).FirstOrDefault()?.Selected = true;
             }
 
             ViewBag.Corporacion = selectItems;
@@ -137,6 +137,7 @@ namespace WebSiteObvaria.Controllers.Master
             }
         }
 
+        [HttpPost]
         [ProducesResponseType(200)]
         [ProducesResponseType(500)]
         public async Task<IActionResult> OnDeleteCadena(Int64 Id)

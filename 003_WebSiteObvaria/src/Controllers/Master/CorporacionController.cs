@@ -121,6 +121,7 @@ namespace WebSiteObvaria.Controllers.Master
             }
         }
 
+        [HttpPost]
         [ProducesResponseType(200)]
         [ProducesResponseType(500)]
         public async Task<IActionResult> OnDeleteCorporacion(long Id)

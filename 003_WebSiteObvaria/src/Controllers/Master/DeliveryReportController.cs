@@ -335,17 +335,23 @@ namespace WebSiteObvaria.Controllers.Master
 
         }
 
-        // With nothing picked, a chain's or a corporation's user gets the pharmacies its picker lists
-        // (ConsultarFarmacias), and one with none a filter that no pharmacy matches.
+        // A pharmacy's user sees its own pharmacy alone. A chain's or a corporation's user sees those
+        // of the picked that its picker lists (ConsultarFarmacias), all of them when it picks none of
+        // those, and with none a filter that no pharmacy matches.
         private string[] FarmaciasDelUsuario(string[] FarmaciasSeleccionadas)
         {
             var grupo = GetGrupoUsuario();
-            if (FarmaciasSeleccionadas.Length > 0 || (grupo != "CADENA" && grupo != "CORPORACION"))
+            if (grupo == "FARMACIA")
+            {
+                return new[] { _httpContextAccessor.HttpContext.User?.Claims.Where(x => x.Type == "IFARMACIA").FirstOrDefault()?.Value ?? "-1" };
+            }
+            if (grupo != "CADENA" && grupo != "CORPORACION")
             {
                 return FarmaciasSeleccionadas;
             }
-            var farmacias = (List<Pharmacy>)((OkObjectResult)ConsultarFarmacias()).Value;
-            return farmacias.Count > 0 ? farmacias.Select(x => x.Id.ToString()).ToArray() : new[] { "-1" };
+            var farmacias = ((List<Pharmacy>)((OkObjectResult)ConsultarFarmacias()).Value).Select(x => x.Id.ToString()).ToArray();
+            var elegidas = FarmaciasSeleccionadas.Where(x => farmacias.Contains(x)).ToArray();
+            return elegidas.Length > 0 ? elegidas : farmacias.Length > 0 ? farmacias : new[] { "-1" };
         }
 
         private string GetGrupoUsuario()

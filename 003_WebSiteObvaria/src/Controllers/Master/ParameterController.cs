@@ -80,6 +80,7 @@ namespace WebSiteObvaria.Controllers.Master
         /// Delete parameter
         /// </summary>
 
+        [HttpPost]
         [ProducesResponseType(200)]
         [ProducesResponseType(500)]
         public async Task<IActionResult> Delete(long Id)

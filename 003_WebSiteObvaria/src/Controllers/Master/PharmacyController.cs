@@ -145,7 +145,7 @@ namespace WebSiteObvaria.Controllers.Master
         {
             try
             {
-                var idPharmacy = _httpContextAccessor.HttpContext.User?.Claims.Where(x => x.Type == "IFARMACIA").FirstOrDefault().Value;
+                var idPharmacy = _httpContextAccessor.HttpContext.User?.Claims.Where(x => x.Type == "IFARMACIA").FirstOrDefault()?.Value;
                 if (string.IsNullOrEmpty(idPharmacy))
                     throw new Exception("User not Pharmacy assigment");
 
@@ -167,7 +167,7 @@ namespace WebSiteObvaria.Controllers.Master
         {
             try
             {
-                var idPharmacy = _httpContextAccessor.HttpContext.User?.Claims.Where(x => x.Type == "IFARMACIA").FirstOrDefault().Value;
+                var idPharmacy = _httpContextAccessor.HttpContext.User?.Claims.Where(x => x.Type == "IFARMACIA").FirstOrDefault()?.Value;
                 if (string.IsNullOrEmpty(idPharmacy))
                     throw new Exception("User not Pharmacy assigment");
 
@@ -190,7 +190,7 @@ namespace WebSiteObvaria.Controllers.Master
         {
             try
             {
-                var idPharmacy = _httpContextAccessor.HttpContext.User?.Claims.Where(x => x.Type == "IFARMACIA").FirstOrDefault().Value;
+                var idPharmacy = _httpContextAccessor.HttpContext.User?.Claims.Where(x => x.Type == "IFARMACIA").FirstOrDefault()?.Value;
                 if (string.IsNullOrEmpty(idPharmacy))
                     throw new Exception("User not Pharmacy assigment");
 
@@ -460,6 +460,7 @@ namespace WebSiteObvaria.Controllers.Master
             }
         }
 
+        [HttpPost]
         [ProducesResponseType(200)]
         [ProducesResponseType(500)]
         public async Task<IActionResult> EliminarFarmacia(long Id)
@@ -477,6 +478,7 @@ namespace WebSiteObvaria.Controllers.Master
             }
         }
 
+        [HttpPost]
         [ProducesResponseType(200)]
         [ProducesResponseType(500)]
         public async Task<IActionResult> GenerarKey(long Id)

@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Security;
 using System.Threading.Tasks;
 using WebSiteObvaria.Base.Controllers;
 
@@ -97,6 +98,7 @@ namespace WebSiteObvaria.Controllers.Master
         public async Task<IActionResult> DataTableVentas(string TipoConsulta, string Desde, string Hasta, string[] FarmaciasSeleccionadas, string TipoMoneda)
         {
             var _return = new List<ReporteVentasClientes>();
+            FarmaciasSeleccionadas = FarmaciasDelUsuario(FarmaciasSeleccionadas);
             string iFarmaciasSeleccionadas = "<FARMACIASSELECCIONADAS></FARMACIASSELECCIONADAS>";
             string iCadenaSeleccionada = "<CADENAS></CADENAS>";
 
@@ -143,7 +145,7 @@ namespace WebSiteObvaria.Controllers.Master
                     }
                     break;
                 case "CORPORACION":
-                    break;
+                    goto default;
                 default:
                     if (FarmaciasSeleccionadas.Length == 0)
                     {
@@ -217,6 +219,7 @@ namespace WebSiteObvaria.Controllers.Master
         public async Task<IActionResult> DataTableVentasXDias(string TipoConsulta, string Desde, string Hasta, string[] FarmaciasSeleccionadas, string TipoMoneda)
         {
             var _return = new List<ReporteVentasDiariasXClientes>();
+            FarmaciasSeleccionadas = FarmaciasDelUsuario(FarmaciasSeleccionadas);
             string iFarmaciasSeleccionadas = "<FARMACIASSELECCIONADAS></FARMACIASSELECCIONADAS>";
             string iCadenaSeleccionada = "<CADENAS></CADENAS>";
 
@@ -263,7 +266,7 @@ namespace WebSiteObvaria.Controllers.Master
                     }
                     break;
                 case "CORPORACION":
-                    break;
+                    goto default;
                 default:
                     if (FarmaciasSeleccionadas.Length == 0)
                     {
@@ -337,6 +340,7 @@ namespace WebSiteObvaria.Controllers.Master
         public async Task<IActionResult> DataTableProductoSinVentas(string TipoConsulta, string Desde, string Hasta, string[] FarmaciasSeleccionadas, string TipoMoneda)
         {
             var _return = new List<ReporteProductoSinVentas>();
+            FarmaciasSeleccionadas = FarmaciasDelUsuario(FarmaciasSeleccionadas);
             string iFarmaciasSeleccionadas = "<FARMACIASSELECCIONADAS></FARMACIASSELECCIONADAS>";
             string iCadenaSeleccionada = "<CADENAS></CADENAS>";
 
@@ -383,7 +387,7 @@ namespace WebSiteObvaria.Controllers.Master
                     }
                     break;
                 case "CORPORACION":
-                    break;
+                    goto default;
                 default:
                     if (FarmaciasSeleccionadas.Length == 0)
                     {
@@ -456,6 +460,7 @@ namespace WebSiteObvaria.Controllers.Master
         public async Task<IActionResult> DataTableComprasAcumuladasClientes(string TipoConsulta, string Desde, string Hasta, string[] FarmaciasSeleccionadas, string TipoMoneda)
         {
             var _return = new List<ReporteComprasClientes>();
+            FarmaciasSeleccionadas = FarmaciasDelUsuario(FarmaciasSeleccionadas);
             string iFarmaciasSeleccionadas = "<FARMACIASSELECCIONADAS></FARMACIASSELECCIONADAS>";
             string iCadenaSeleccionada = "<CADENAS></CADENAS>";
 
@@ -501,7 +506,7 @@ namespace WebSiteObvaria.Controllers.Master
                     }
                     break;
                 case "CORPORACION":
-                    break;
+                    goto default;
                 default:
                     if (FarmaciasSeleccionadas.Length == 0)
                     {
@@ -551,6 +556,8 @@ namespace WebSiteObvaria.Controllers.Master
         [ProducesResponseType(500)]
         public async Task<IActionResult> DataTableComprasClientesProveedor(string TipoConsulta, string Desde, string Hasta, int iFarmacia, string TipoMoneda)
         {
+            if (!FarmaciasDelUsuario(new[] { iFarmacia.ToString() }).Contains(iFarmacia.ToString()))
+                return StatusCode(StatusCodes.Status403Forbidden);
             var _return = new List<ReporteComprasXProveedor>();
             var _ventasClientes = await _reportesRepository.GetComprasAcumuladasProveedorCliente(TipoConsulta, Desde, Hasta, iFarmacia, TipoMoneda).ConfigureAwait(false);
             _return = _ventasClientes;
@@ -562,6 +569,8 @@ namespace WebSiteObvaria.Controllers.Master
         [ProducesResponseType(500)]
         public async Task<IActionResult> DataTableProveedorFacturas(string TipoConsulta, string Desde, string Hasta, int iFarmacia, int iProveedor, string TipoMoneda)
         {
+            if (!FarmaciasDelUsuario(new[] { iFarmacia.ToString() }).Contains(iFarmacia.ToString()))
+                return StatusCode(StatusCodes.Status403Forbidden);
             var _return = new List<ReporteFacturasXProveedor>();
             var _ventasClientes = await _reportesRepository.GetFacturasXProveedor(TipoConsulta, Desde, Hasta, iFarmacia, iProveedor, TipoMoneda).ConfigureAwait(false);
             _return = _ventasClientes;
@@ -574,6 +583,8 @@ namespace WebSiteObvaria.Controllers.Master
         [ProducesResponseType(500)]
         public async Task<IActionResult> DataTableDetalleFactura(string iFactura,int iFarmacia , string TipoMoneda)
         {
+            if (!FarmaciasDelUsuario(new[] { iFarmacia.ToString() }).Contains(iFarmacia.ToString()))
+                return StatusCode(StatusCodes.Status403Forbidden);
             var vDetalle = new List<DetalleFactura>();            
             var  t = iFactura.Split('\n');
             string  iFacturaDetalle = t[1].Trim();
@@ -612,6 +623,7 @@ namespace WebSiteObvaria.Controllers.Master
         {
             var _return = new List<ReporteVentasXLineas>();
             var _ReturnFinal = new List<ReporteVentasXLineasGeneral>();
+            FarmaciasSeleccionadas = FarmaciasDelUsuario(FarmaciasSeleccionadas);
             string iFarmaciasSeleccionadas = "<FARMACIASSELECCIONADAS></FARMACIASSELECCIONADAS>";
             string iCadenaSeleccionada = "<CADENAS></CADENAS>";
 
@@ -657,7 +669,7 @@ namespace WebSiteObvaria.Controllers.Master
                     }
                     break;
                 case "CORPORACION":
-                    break;
+                    goto default;
                 default:
                     if (FarmaciasSeleccionadas.Length == 0)
                     {
@@ -815,6 +827,7 @@ namespace WebSiteObvaria.Controllers.Master
         public async Task<IActionResult> DataTableProductoInventario(long Id, string TipoConsulta, string Desde, string Hasta,  string[] FarmaciasSeleccionadas)
         {
             var _return = new List<ReporteInventario>();
+            FarmaciasSeleccionadas = FarmaciasDelUsuario(FarmaciasSeleccionadas);
             string iFarmaciasSeleccionadas = "<FARMACIASSELECCIONADAS></FARMACIASSELECCIONADAS>";
             string iCadenaSeleccionada = "<CADENAS></CADENAS>";
 
@@ -861,7 +874,7 @@ namespace WebSiteObvaria.Controllers.Master
                     }
                     break;
                 case "CORPORACION":
-                    break;
+                    goto default;
                 default:
                     if (FarmaciasSeleccionadas.Length == 0)
                     {
@@ -934,6 +947,7 @@ namespace WebSiteObvaria.Controllers.Master
         public async Task<IActionResult> DataTableRelacionCompraVenta(string TipoConsulta, string Desde, string Hasta, string[] FarmaciasSeleccionadas, string TipoMoneda)
         {
             var _return = new List<ReporteRelacionCompraVenta>();
+            FarmaciasSeleccionadas = FarmaciasDelUsuario(FarmaciasSeleccionadas);
             string iFarmaciasSeleccionadas = "<FARMACIASSELECCIONADAS></FARMACIASSELECCIONADAS>";
             string iCadenaSeleccionada = "<CADENAS></CADENAS>";
 
@@ -979,7 +993,7 @@ namespace WebSiteObvaria.Controllers.Master
                     }
                     break;
                 case "CORPORACION":
-                    break;
+                    goto default;
                 default:
                     if (FarmaciasSeleccionadas.Length == 0)
                     {
@@ -1022,6 +1036,26 @@ namespace WebSiteObvaria.Controllers.Master
             _return = _ventasClientes;
 
             return PartialView("_RelacionCompraVentaDataTable", _return);
+        }
+
+        // The picked pharmacies that the user may see: a pharmacy's user its own alone; a chain's or a
+        // corporation's user those its picker lists (ConsultarFarmacias), a chain's user also "0" (its
+        // whole chain), a corporation's user all of its own when it picks none of them; the
+        // administrator any, escaped for the XML filter.
+        private string[] FarmaciasDelUsuario(string[] FarmaciasSeleccionadas)
+        {
+            string group = _httpContextAccessor.HttpContext.User?.Claims.Where(x => x.Type == "group")?.FirstOrDefault()?.Value;
+            if (group == "FARMACIA")
+            {
+                return new[] { _httpContextAccessor.HttpContext.User?.Claims.Where(x => x.Type == "IFARMACIA")?.FirstOrDefault()?.Value ?? "-1" };
+            }
+            if (group != "CADENA" && group != "CORPORACION")
+            {
+                return FarmaciasSeleccionadas.Select(SecurityElement.Escape).ToArray();
+            }
+            var farmacias = ((List<Pharmacy>)((OkObjectResult)ConsultarFarmacias()).Value).Select(x => x.Id.ToString()).ToArray();
+            var elegidas = FarmaciasSeleccionadas.Where(x => farmacias.Contains(x) || (group == "CADENA" && x == "0")).ToArray();
+            return group == "CADENA" || elegidas.Length > 0 ? elegidas : farmacias.Length > 0 ? farmacias : new[] { "-1" };
         }
     }
 }

@@ -34,11 +34,11 @@ namespace WebSiteObvaria.Controllers.Master
             var idpharmacy = _httpContextAccessor.HttpContext.User?.Claims.Where(x =>
             {
                 return x.Type == "IFARMACIA";
-            }).FirstOrDefault().Value;
-            int Idpharmacy = int.Parse(idpharmacy);
+            }).FirstOrDefault()?.Value;
+            int.TryParse(idpharmacy, out int Idpharmacy);
 
             var pharmacy = await _pharmacyStore.ObtenerPorId(Idpharmacy).ConfigureAwait(false);
-            ViewBag.IdPharmacy = int.Parse(pharmacy.Id.ToString());
+            ViewBag.IdPharmacy = pharmacy?.Id;
             return View();
 
         }
@@ -46,6 +46,8 @@ namespace WebSiteObvaria.Controllers.Master
         [HttpPost]
         public async Task<IActionResult> OnShippingIndex(int IdPharmacy)
         {
+            if (!EsFarmaciaDelUsuario(IdPharmacy))
+                return StatusCode(StatusCodes.Status403Forbidden);
             var pharmacy = await _pharmacyStore.ObtenerPorId(IdPharmacy).ConfigureAwait(false);
             ViewBag.IdPharmacy = int.Parse(pharmacy.Id.ToString());
             return View("Index");
@@ -57,6 +59,8 @@ namespace WebSiteObvaria.Controllers.Master
         {
             try
             {
+                if (!EsFarmaciaDelUsuario(IdPharmacy))
+                    return StatusCode(StatusCodes.Status403Forbidden);
                 var shipping_List = await _shippingStore.GetAll(IdPharmacy).ConfigureAwait(false);
 
                 return PartialView("_ShippingList", shipping_List);
@@ -75,6 +79,8 @@ namespace WebSiteObvaria.Controllers.Master
             try
             {
                 var shipping = await _shippingStore.GetById(Id);
+                if (shipping == null || !EsFarmaciaDelUsuario(shipping.IdPharmacy))
+                    return StatusCode(StatusCodes.Status403Forbidden);
                 ViewBag.ShippingType = LoadShippingTypes(shipping.ShippingType.IdType);
                 return PartialView("_Shipping", shipping);
             }
@@ -91,6 +97,8 @@ namespace WebSiteObvaria.Controllers.Master
         {
             try
             {
+                if (!EsFarmaciaDelUsuario(IdPharmacy))
+                    return StatusCode(StatusCodes.Status403Forbidden);
                 ShippingPharmacy shipping = new ShippingPharmacy();
                 shipping.IdPharmacy = IdPharmacy;
                 ViewBag.ShippingType = LoadShippingTypes(null);
@@ -115,6 +123,8 @@ namespace WebSiteObvaria.Controllers.Master
                     return x.Type == "user";
                 }).FirstOrDefault().Value;
 
+                if (!EsFarmaciaDelUsuario(Shipping.IdPharmacy))
+                    return StatusCode(StatusCodes.Status403Forbidden);
                 var result = await _shippingStore.Add(Shipping, user).ConfigureAwait(false);
                 return Ok(result);
             }
@@ -137,6 +147,9 @@ namespace WebSiteObvaria.Controllers.Master
                     return x.Type == "user";
                 }).FirstOrDefault().Value;
 
+                var stored = await _shippingStore.GetById(Shipping.IdShipping).ConfigureAwait(false);
+                if (stored == null || !EsFarmaciaDelUsuario(stored.IdPharmacy))
+                    return StatusCode(StatusCodes.Status403Forbidden);
                 var result = await _shippingStore.Update(Shipping, user).ConfigureAwait(false);
                 return Ok(result);
             }
@@ -147,6 +160,7 @@ namespace WebSiteObvaria.Controllers.Master
             }
         }
 
+        [HttpPost]
         [ProducesResponseType(200)]
         [ProducesResponseType(500)]
         public async Task<IActionResult> OnDeleteShipping(long Id)
@@ -158,6 +172,9 @@ namespace WebSiteObvaria.Controllers.Master
                     return x.Type == "user";
                 }).FirstOrDefault().Value;
 
+                var stored = await _shippingStore.GetById(Id).ConfigureAwait(false);
+                if (stored != null && !EsFarmaciaDelUsuario(stored.IdPharmacy))
+                    return StatusCode(StatusCodes.Status403Forbidden);
                 var result = await _shippingStore.Delete(Id, user).ConfigureAwait(false);
                 return Ok(result);
             }
@@ -169,6 +186,14 @@ namespace WebSiteObvaria.Controllers.Master
         }
 
         #region Methods Private
+
+        // A pharmacy's user works on its own pharmacy's shipping alone; the administrator, who
+        // reaches a pharmacy's from the pharmacy list, on any pharmacy's.
+        private bool EsFarmaciaDelUsuario(long IdPharmacy)
+        {
+            var claims = _httpContextAccessor.HttpContext.User?.Claims;
+            return claims.Any(x => x.Type == "group" && x.Value == "ADMINISTRADOR") || claims.Any(x => x.Type == "IFARMACIA" && x.Value == IdPharmacy.ToString());
+        }
 
 
         private List<SelectListItem> LoadShippingTypes(long? IdType)

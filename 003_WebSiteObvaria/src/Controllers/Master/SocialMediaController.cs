@@ -34,8 +34,8 @@ namespace WebSiteObvaria.Controllers.Master
               var idpharmacy = _httpContextAccessor.HttpContext.User?.Claims.Where(x =>
                 {
                     return x.Type == "IFARMACIA";
-                }).FirstOrDefault().Value;
-            int Idpharmacy = int.Parse(idpharmacy);
+                }).FirstOrDefault()?.Value;
+            int.TryParse(idpharmacy, out int Idpharmacy);
             var pharmacy = await _pharmacy.ObtenerPorId(Idpharmacy).ConfigureAwait(false);
             ViewBag.Pharmacy = pharmacy;
             return View();
@@ -51,6 +51,8 @@ namespace WebSiteObvaria.Controllers.Master
         {
             try
             {
+                if (!EsFarmaciaDelUsuario(IdPharmacy))
+                    return StatusCode(StatusCodes.Status403Forbidden);
                 var socialMedia_List = await _socialMediaStore.GetByPharmacy(IdPharmacy).ConfigureAwait(false);
 
                 return PartialView("_SocialMediaList", socialMedia_List);
@@ -69,6 +71,8 @@ namespace WebSiteObvaria.Controllers.Master
             try
             {
                 var socialmedia = await _socialMediaStore.GetById(Id);
+                if (socialmedia == null || !EsFarmaciaDelUsuario(socialmedia.IdPharmacy))
+                    return StatusCode(StatusCodes.Status403Forbidden);
 
                 return PartialView("_SocialMediaEdit", socialmedia);
             }
@@ -85,6 +89,8 @@ namespace WebSiteObvaria.Controllers.Master
         {
             try
             {
+                if (!EsFarmaciaDelUsuario(IdPharmacy))
+                    return StatusCode(StatusCodes.Status403Forbidden);
                 SocialMediaPharmacy socialMedia = new SocialMediaPharmacy();
                 socialMedia.IdPharmacy = IdPharmacy;
                 return PartialView("_SocialMediaNew", socialMedia);
@@ -103,7 +109,9 @@ namespace WebSiteObvaria.Controllers.Master
         {
             try
             {
-        
+                if (!EsFarmaciaDelUsuario(Red.IdPharmacy))
+                    return StatusCode(StatusCodes.Status403Forbidden);
+
                 var prefijo = string.Empty;
 
                 if (Red.NameRed == EnumTypeRed.Whatsapp.ToString().ToUpper())
@@ -137,6 +145,9 @@ namespace WebSiteObvaria.Controllers.Master
         {
             try
             {
+                var stored = await _socialMediaStore.GetById(Red.IdRed).ConfigureAwait(false);
+                if (stored == null || !EsFarmaciaDelUsuario(stored.IdPharmacy) || !EsFarmaciaDelUsuario(Red.IdPharmacy))
+                    return StatusCode(StatusCodes.Status403Forbidden);
                 var prefijo = string.Empty;
 
                 if (Red.NameRed == EnumTypeRed.Whatsapp.ToString().ToUpper())
@@ -164,12 +175,16 @@ namespace WebSiteObvaria.Controllers.Master
             }
         }
 
+        [HttpPost]
         [ProducesResponseType(200)]
         [ProducesResponseType(500)]
         public async Task<IActionResult> OnDeleteRed(long Id)
         {
             try
             {
+                var stored = await _socialMediaStore.GetById(Id).ConfigureAwait(false);
+                if (stored != null && !EsFarmaciaDelUsuario(stored.IdPharmacy))
+                    return StatusCode(StatusCodes.Status403Forbidden);
 
                 var result = await _socialMediaStore.Delete(Id).ConfigureAwait(false);
                 return Ok(result);
@@ -181,5 +196,11 @@ namespace WebSiteObvaria.Controllers.Master
             }
         }
         #endregion
+
+        // The social networks are the signed-in pharmacy's own.
+        private bool EsFarmaciaDelUsuario(long IdPharmacy)
+        {
+            return _httpContextAccessor.HttpContext.User?.Claims.Any(x => x.Type == "IFARMACIA" && x.Value == IdPharmacy.ToString()) == true;
+        }
     }
 }

@@ -102,6 +102,7 @@ namespace WebSiteObvaria.Controllers.Master
             }
         }
 
+        [HttpPost]
         [ProducesResponseType(StatusCodes.Status200OK)]
         [ProducesResponseType(StatusCodes.Status500InternalServerError)]
         public async Task<IActionResult> AddZone(Zone zone)
@@ -121,6 +122,7 @@ namespace WebSiteObvaria.Controllers.Master
             }
         }
 
+        [HttpPost]
         [ProducesResponseType(StatusCodes.Status200OK)]
         [ProducesResponseType(StatusCodes.Status500InternalServerError)]
         public async Task<IActionResult> EditZone(Zone zone)
@@ -137,6 +139,7 @@ namespace WebSiteObvaria.Controllers.Master
             }
         }
 
+        [HttpPost]
         [ProducesResponseType(StatusCodes.Status200OK)]
         [ProducesResponseType(StatusCodes.Status500InternalServerError)]
         public async Task<IActionResult> DeleteZone(long Id)

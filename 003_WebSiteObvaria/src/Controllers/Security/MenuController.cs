@@ -86,6 +86,7 @@ public class MenuController : BaseController
         return Ok(result);
     }
 
+    [HttpPost]
     [ProducesResponseType(200)]
     [ProducesResponseType(500)]
     public async Task<IActionResult> Delete(int menuId)

@@ -211,16 +211,9 @@ namespace WebSiteObvaria.Home.Controllers
                         Valor = model == null ? 0 : model.Value
                     };
                     date = date.AddDays(7);
-                    // The counter wraps from 53 to 1 so that weeks crossing the new year keep
-                    // matching.
-                    if (week == 53)
-                    {
-                        week = 1;
-                    }
-                    else
-                    {
-                        week++;
-                    }
+                    // The next week's number is read from its date, so after the new year it
+                    // starts again from that year's numbering.
+                    week = CultureInfo.CurrentUICulture.Calendar.GetWeekOfYear(date, CalendarWeekRule.FirstDay, DayOfWeek.Monday);
                     indicator.Indicators.Add(dataIndicator);
                 }
 

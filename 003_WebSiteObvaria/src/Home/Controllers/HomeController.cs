@@ -433,7 +433,8 @@ namespace WebSiteObvaria.Home.Controllers
             }
             catch (Exception ex)
             {
-                return BadRequest();
+                _logger.LogError(ex, "Error en GetRecentOrders");
+                return StatusCode(500, "Error al cargar las órdenes recientes");
             }
         }
 

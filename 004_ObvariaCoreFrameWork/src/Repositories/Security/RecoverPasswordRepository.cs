@@ -19,8 +19,9 @@ namespace Obvaria.Core.FrameWork.Repositories.Security
         private readonly IConfiguration _configuration;
         private string _connectionString { get; set; }
         private bool disposedValue;
-        public RecoverPasswordRepository(IConfiguration configuration)
+        public RecoverPasswordRepository(IConfiguration configuration, ILogger<RecoverPasswordRepository> logger)
         {
+            _logger = logger;
             _configuration = configuration;
             _connectionString = _configuration.GetConnectionString("DefaultConnection");
         }
@@ -41,7 +42,7 @@ namespace Obvaria.Core.FrameWork.Repositories.Security
             catch (Exception ex)
             {
                 _logger?.LogWarning("Method: {0}, Message: {1}", "AddRecoverPassword", ex.Message);
-                throw new Exception("Error al registrar la recuperacion de clave.");
+                throw new Exception("Error al registrar la recuperacion de clave.", ex);
             }
         }
 
@@ -58,7 +59,7 @@ namespace Obvaria.Core.FrameWork.Repositories.Security
             catch (Exception ex)
             {
                 _logger?.LogWarning("Method: {0}, Message: {1}", nameof(GetByGuid), ex.Message);
-                throw new Exception("Error to try of get recover password.");
+                throw new Exception("Error to try of get recover password.", ex);
             }
         }
 
@@ -75,7 +76,7 @@ namespace Obvaria.Core.FrameWork.Repositories.Security
             catch (Exception ex)
             {
                 _logger?.LogWarning("Method: {0}, Message: {1}", "UpdateRecoverPassword", ex.Message);
-                throw new Exception("Error al modificar la recuperacion de clave.");
+                throw new Exception("Error al modificar la recuperacion de clave.", ex);
             }
         }
 
