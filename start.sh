@@ -4,9 +4,9 @@ set -e
 cd "$(dirname "$0")"
 
 bash database/setup.sh
-(cd 003_WebSiteObvaria/src && npm install --no-audit --no-fund)
+(cd src/WebSiteObvaria && npm install --no-audit --no-fund)
 if [ -f stubs/start.sh ]; then bash stubs/start.sh; fi
 
 echo "Obvaria: http://127.0.0.1:5000  (usuario: admin, clave: Obvaria2026*)"
-cd 003_WebSiteObvaria/src
+cd src/WebSiteObvaria
 exec dotnet run --urls http://127.0.0.1:5000

@@ -26,7 +26,7 @@ namespace Obvaria.Tests
 
         protected override void ConfigureWebHost(IWebHostBuilder builder)
         {
-            builder.UseSolutionRelativeContentRoot("003_WebSiteObvaria/src");
+            builder.UseSolutionRelativeContentRoot("src/WebSiteObvaria");
             // Every test client calls from one address; the per-address limit is for visitors, not for the suite.
             builder.ConfigureAppConfiguration((context, configuration) => configuration.AddInMemoryCollection(new Dictionary<string, string> { { "IpRateLimiting:GeneralRules:0:Limit", "100000" } }));
         }
