@@ -68,7 +68,7 @@ namespace WebSiteObvaria
             services.AddScoped<IShipping, ShippingRepository>();
             // Scoped, so each request gets its own instance that reads that request's HttpContext
             // through the singleton accessor.
-            services.AddScoped<global::Helpers.SessionHelper, global::Helpers.SessionHelper>();
+            services.AddScoped<SessionHelper, SessionHelper>();
             services.AddScoped<AuthPolicySite, AuthPolicySite>();
             services.AddScoped<IDelivery, DeliveryRepository>();
             services.AddScoped<IDeliveryClient, DeliveryClientRepository>();

@@ -1,3 +1,4 @@
+using Helpers;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Obvaria.Core.FrameWork.Services;
@@ -11,9 +12,9 @@ namespace WebSiteObvaria.ViewComponents
     {
         private readonly IDelivery _deliveryRepository;
         private readonly IHttpContextAccessor _httpContextAccessor;
-        private readonly global::Helpers.SessionHelper _sessionHelper;
+        private readonly SessionHelper _sessionHelper;
 
-        public DeliveryHeaderViewComponent(IDelivery deliveryRepository, IHttpContextAccessor httpContextAccessor, global::Helpers.SessionHelper sessionHelper)
+        public DeliveryHeaderViewComponent(IDelivery deliveryRepository, IHttpContextAccessor httpContextAccessor, SessionHelper sessionHelper)
         {
             _deliveryRepository = deliveryRepository;
             _httpContextAccessor = httpContextAccessor;

@@ -1,3 +1,4 @@
+using Helpers;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
 using Obvaria.Core.FrameWork.Models.Security;
@@ -12,9 +13,9 @@ namespace WebSiteObvaria.ViewComponents
     {
         private readonly ILogger _logger;
         private readonly IUser _userRepository;
-        private readonly global::Helpers.SessionHelper _sessionHelper;
+        private readonly SessionHelper _sessionHelper;
 
-        public MenuViewComponent(ILogger<MenuViewComponent> logger, IUser userRepository, global::Helpers.SessionHelper sessionHelper)
+        public MenuViewComponent(ILogger<MenuViewComponent> logger, IUser userRepository, SessionHelper sessionHelper)
         {
             _logger = logger;
             _userRepository = userRepository;

@@ -550,7 +550,7 @@ namespace WebSiteObvaria.Controllers.Delivery
                         {
                             if (ProductosSeleccionados[i].Price.HasValue)
                             {
-                                decimal abs = Math.Abs((decimal)ProductosSeleccionados[i].Price.Value);
+                                decimal abs = Math.Abs(ProductosSeleccionados[i].Price.Value);
                                 priceAttr = " NPRECIO=\"" + abs.ToString(System.Globalization.CultureInfo.InvariantCulture) + "\"";
                             }
                         }
@@ -629,8 +629,8 @@ namespace WebSiteObvaria.Controllers.Delivery
             // Enriquecer los productos con el flag BServicio devuelto por el SP
             foreach (var producto in newOrder.Productos)
             {
-                var producto2 = farmaciaConProductos.FirstOrDefault(x => x.IProducto.ToString() == producto.ProductId);
-                if (producto2 == null)
+                var productoEnFarmacia = farmaciaConProductos.FirstOrDefault(x => x.IProducto.ToString() == producto.ProductId);
+                if (productoEnFarmacia == null)
                 {
                     return Ok(new MessageResult()
                     {
@@ -638,16 +638,16 @@ namespace WebSiteObvaria.Controllers.Delivery
                         Response = "Uno de los productos seleccionados no está disponible en la farmacia."
                     });
                 }
-                producto.IsService = producto2.BServicio;
+                producto.IsService = productoEnFarmacia.BServicio;
 
                 // Validar que la cantidad solicitada no supere la existencia disponible en la farmacia
-                if (producto.Quantity > producto2.Existencia)
+                if (producto.Quantity > productoEnFarmacia.Existencia)
                 {
                     return Ok(new MessageResult()
                     {
                         Success = false,
                         Response = string.Format("La cantidad solicitada de \"{0}\" ({1}) supera la existencia disponible ({2}).",
-                            producto2.DescripcionProducto.Trim(), producto.Quantity, producto2.Existencia)
+                            productoEnFarmacia.DescripcionProducto.Trim(), producto.Quantity, productoEnFarmacia.Existencia)
                     });
                 }
             }
@@ -668,7 +668,7 @@ namespace WebSiteObvaria.Controllers.Delivery
                         {
                             if (newOrder.Productos[i].Price.HasValue)
                             {
-                                decimal abs = Math.Abs((decimal)newOrder.Productos[i].Price.Value);
+                                decimal abs = Math.Abs(newOrder.Productos[i].Price.Value);
                                 priceAttr = " NPRECIO=\"" + abs.ToString(System.Globalization.CultureInfo.InvariantCulture) + "\"";
                             }
                         }

@@ -351,7 +351,7 @@ namespace WebSiteObvaria.Controllers.Delivery
         {
             try
             {
-                ViewBag.CategoryId = int.Parse(iCategoria.ToString());
+                ViewBag.CategoryId = iCategoria;
                 return PartialView("_AddMessageModal", iCategoria);
             }
             catch (Exception ex)

@@ -73,8 +73,8 @@ namespace WebSiteObvaria.Controllers.Master
 
                 ViewBag.Corporacion = selectItems;
 
-                var corporacion = new Obvaria.Core.FrameWork.Models.Cadena();
-                return PartialView("_Cadena", corporacion);
+                var cadena = new Obvaria.Core.FrameWork.Models.Cadena();
+                return PartialView("_Cadena", cadena);
             }
             catch (Exception e)
             {

@@ -1,10 +1,10 @@
+using Helpers;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
 using Obvaria.Core.FrameWork.Models;
 using Obvaria.Core.FrameWork.Services;
 using System;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -22,11 +22,11 @@ namespace WebSiteObvaria.Controllers.Master
         private readonly IImage _imageStore;
         private const string _productFolder = "350";
         private const string _pharmacyFolder = "Pharmacy";
-        private readonly global::Helpers.SessionHelper _sessionHelper;
+        private readonly SessionHelper _sessionHelper;
 
         public ProductsController(ILogger<ProductsController> logger,IProduct produtsRepository,
                                   IHttpContextAccessor httpContextAccessor, IParameters parameterStore,
-                                  IImage imageStore, global::Helpers.SessionHelper sessionHelper)
+                                  IImage imageStore, SessionHelper sessionHelper)
         {
             _logger = logger;
             _produtStore = produtsRepository;
@@ -163,7 +163,7 @@ namespace WebSiteObvaria.Controllers.Master
                             IdRelation = product.GTIN,
                             Reference = product.Reference,
                             Relation = "FARMACIAINVENTARIO",
-                            URL = virtualDir.Value + $"{_pharmacyFolder}/" + product.IdPharmacy.ToString() + "/350/" + Path.GetFileName(pathfisicalDir),
+                            URL = virtualDir.Value + $"{_pharmacyFolder}/" + product.IdPharmacy.ToString() + $"/{_productFolder}/" + Path.GetFileName(pathfisicalDir),
                             Name = Path.GetFileName(pathfisicalDir),
                             UserName = userName
                         };

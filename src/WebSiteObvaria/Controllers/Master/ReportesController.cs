@@ -63,8 +63,8 @@ namespace WebSiteObvaria.Controllers.Master
         [ProducesResponseType(500)]
         public async Task<IActionResult> ObtenerIdFarmacia(long Id)
         {
-            string v = _httpContextAccessor.HttpContext.User?.Claims.Where(x => x.Type == "IFARMACIA").FirstOrDefault().Value;
-            Id = long.Parse(v);
+            string idFarmacia = _httpContextAccessor.HttpContext.User?.Claims.Where(x => x.Type == "IFARMACIA").FirstOrDefault().Value;
+            Id = long.Parse(idFarmacia);
             var result = await _pharmacyRepository.ObtenerPorId(Id).ConfigureAwait(false);
             return Json(result);
         }
@@ -145,7 +145,6 @@ namespace WebSiteObvaria.Controllers.Master
                     }
                     break;
                 case "CORPORACION":
-                    goto default;
                 default:
                     if (FarmaciasSeleccionadas.Length == 0)
                     {
@@ -266,7 +265,6 @@ namespace WebSiteObvaria.Controllers.Master
                     }
                     break;
                 case "CORPORACION":
-                    goto default;
                 default:
                     if (FarmaciasSeleccionadas.Length == 0)
                     {
@@ -387,7 +385,6 @@ namespace WebSiteObvaria.Controllers.Master
                     }
                     break;
                 case "CORPORACION":
-                    goto default;
                 default:
                     if (FarmaciasSeleccionadas.Length == 0)
                     {
@@ -506,7 +503,6 @@ namespace WebSiteObvaria.Controllers.Master
                     }
                     break;
                 case "CORPORACION":
-                    goto default;
                 default:
                     if (FarmaciasSeleccionadas.Length == 0)
                     {
@@ -586,8 +582,8 @@ namespace WebSiteObvaria.Controllers.Master
             if (!FarmaciasDelUsuario(new[] { iFarmacia.ToString() }).Contains(iFarmacia.ToString()))
                 return StatusCode(StatusCodes.Status403Forbidden);
             var vDetalle = new List<DetalleFactura>();            
-            var  t = iFactura.Split('\n');
-            string  iFacturaDetalle = t[1].Trim();
+            var  partes = iFactura.Split('\n');
+            string  iFacturaDetalle = partes[1].Trim();
             var _DetalleFactura = await _reportesRepository.GetDetalleFactura(iFacturaDetalle, iFarmacia, TipoMoneda).ConfigureAwait(false);
             vDetalle = _DetalleFactura;
             return PartialView("_DetalleFactura", vDetalle);
@@ -669,7 +665,6 @@ namespace WebSiteObvaria.Controllers.Master
                     }
                     break;
                 case "CORPORACION":
-                    goto default;
                 default:
                     if (FarmaciasSeleccionadas.Length == 0)
                     {
@@ -751,7 +746,7 @@ namespace WebSiteObvaria.Controllers.Master
                        });
             });
 
-            List<ReporteVentasXLineasDetalle> det_ = new List<ReporteVentasXLineasDetalle>();
+            List<ReporteVentasXLineasDetalle> detalles = new List<ReporteVentasXLineasDetalle>();
             for (int i = 0; i < rptLineasGeneral.Detalle.Count; i++)
             {
                 var detalle = rptLineasGeneral.Detalle[i];
@@ -759,7 +754,7 @@ namespace WebSiteObvaria.Controllers.Master
 
                
                 filtro.ForEach(x => {
-                    det_.Add(
+                    detalles.Add(
                         new ReporteVentasXLineasDetalle()
                         {
                             detalleLinea = detalle.detalleLinea,
@@ -777,8 +772,8 @@ namespace WebSiteObvaria.Controllers.Master
             for (int j = 0; j < vfarmacias.ToList().Count; j++)
             {
 
-                sumaUnidades = det_.Sum(e => e.detalleUnidades);
-                sumaMontos = det_.Sum(e => e.detalleBolivares);
+                sumaUnidades = detalles.Sum(e => e.detalleUnidades);
+                sumaMontos = detalles.Sum(e => e.detalleBolivares);
 
             }
 
@@ -794,7 +789,7 @@ namespace WebSiteObvaria.Controllers.Master
                       });
             }
 
-            rptLineasGeneral.Detalle = det_;
+            rptLineasGeneral.Detalle = detalles;
 
             _ReturnFinal.Add(rptLineasGeneral);
             return PartialView("_VentasDataTableXLineas", _ReturnFinal);
@@ -874,7 +869,6 @@ namespace WebSiteObvaria.Controllers.Master
                     }
                     break;
                 case "CORPORACION":
-                    goto default;
                 default:
                     if (FarmaciasSeleccionadas.Length == 0)
                     {
@@ -993,7 +987,6 @@ namespace WebSiteObvaria.Controllers.Master
                     }
                     break;
                 case "CORPORACION":
-                    goto default;
                 default:
                     if (FarmaciasSeleccionadas.Length == 0)
                     {

@@ -38,7 +38,7 @@ namespace WebSiteObvaria.Home.Controllers
         }
         public async Task<IActionResult> Index()
         {
-            var i = new List<Indicador>();
+            var indicadores = new List<Indicador>();
             var IsFarmacia = _sessionHelper.IsUserFarmacia();
 
             if (IsFarmacia)
@@ -49,15 +49,15 @@ namespace WebSiteObvaria.Home.Controllers
                       .Claims
                       .Where(x => x.Type == "IFARMACIA")
                       .FirstOrDefault()?.Value);
-                i = await _indicadorStore.GetAllByPharmacy(idFarmacia);
+                indicadores = await _indicadorStore.GetAllByPharmacy(idFarmacia);
             }
             else
             {
-                i = await _indicadorStore.GetAll();
+                indicadores = await _indicadorStore.GetAll();
             }
 
             ViewBag.IsUserFarmacia = IsFarmacia;
-            return View(i);
+            return View(indicadores);
         }
 
         [ProducesResponseType(200)]
@@ -109,7 +109,7 @@ namespace WebSiteObvaria.Home.Controllers
                 Sumary = new List<Indicador>()
             };
             // The total covers every returned product, so the summary shares add up to about 100.
-            // If the total is 0, line 131 returns 0 instead of dividing. With reviews 30 and 10,
+            // If the total is 0, the share is 0 instead of a division. With reviews 30 and 10,
             // the shares are 75.00 and 25.00.
             var sumTotal = products.Sum(x => x.ProductReview);
             foreach (var product in products)

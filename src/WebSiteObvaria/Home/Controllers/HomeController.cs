@@ -344,18 +344,18 @@ namespace WebSiteObvaria.Home.Controllers
 
             foreach (var farmacia in Farmacias)
             {
-                var grafico = new Pharmacy();
-                grafico.Id = farmacia;
-                iFarmacias.Add(grafico);
+                var areglo = new Pharmacy();
+                areglo.Id = farmacia;
+                iFarmacias.Add(areglo);
             }
 
             var IFarmacia = _httpContextAccessor.HttpContext.User?.Claims.Where(x => x.Type == "IFARMACIA").FirstOrDefault().Value;
 
-            var grafico1 = await _comprasVentas.TopFabricantes(iFarmacias.ToArray(), FechaDesde, FechaHasta).ConfigureAwait(false);
+            var grafico = await _comprasVentas.TopFabricantes(iFarmacias.ToArray(), FechaDesde, FechaHasta).ConfigureAwait(false);
             var indicador = new GraphicIndicator();
             indicador.Indicators = new List<Indicador>();
             indicador.Labels = new List<string>();
-            foreach (var item in grafico1)
+            foreach (var item in grafico)
             {
                 var indicadores = new Indicador();
                 indicadores.Valor = item.Valor;
