@@ -24,7 +24,7 @@ namespace WebSiteObvaria.Controllers.Delivery
         // Standalone, easy-to-revert switch for client deactivation from delivery.
         public const bool ClientStatusChangeEnabled = false;
 
-        public DeliveryClientController(ILogger<ClientsController> logger, IDeliveryClient deliveryClientRepository,
+        public DeliveryClientController(ILogger<DeliveryClientController> logger, IDeliveryClient deliveryClientRepository,
             IHttpContextAccessor httpContextAccessor, IUser userRepository, SessionHelper sessionHelper)
         {
             _logger = logger;

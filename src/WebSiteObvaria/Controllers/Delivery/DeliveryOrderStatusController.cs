@@ -23,11 +23,7 @@ namespace WebSiteObvaria.Controllers.Delivery
         private readonly IHttpContextAccessor _httpContextAccessor;
         private readonly IPharmacy _pharmacyRepository;
 
-        /// <summary>
-        /// The logger is typed on DeliveryController, so entries from this controller appear under
-        /// that category name.
-        /// </summary>
-        public DeliveryOrderStatusController(ILogger<DeliveryController> logger, IDelivery deliveryRepository, IDeliveryOrderStatus deliveryOrderStatusRepository, IDeliveryTracking deliveryTrackingRepository, IDeliveryClient deliveryClientRepository, IPharmacy pharmacyRepository, IHttpContextAccessor httpContextAccessor)
+        public DeliveryOrderStatusController(ILogger<DeliveryOrderStatusController> logger, IDelivery deliveryRepository, IDeliveryOrderStatus deliveryOrderStatusRepository, IDeliveryTracking deliveryTrackingRepository, IDeliveryClient deliveryClientRepository, IPharmacy pharmacyRepository, IHttpContextAccessor httpContextAccessor)
         {
             _logger = logger;
             _httpContextAccessor = httpContextAccessor;

@@ -16,7 +16,7 @@ namespace WebSiteObvaria.Controllers.Delivery
         private readonly ILogger _logger;
         private readonly IDeliveryResource _deliveryResourceRepository;
         private readonly IHttpContextAccessor _httpContextAccessor;
-        public DeliveryResourceController(ILogger<ClientsController> logger
+        public DeliveryResourceController(ILogger<DeliveryResourceController> logger
                                         , IDeliveryResource deliveryResourceRepository
                                         , IHttpContextAccessor httpContextAccessor)
         {

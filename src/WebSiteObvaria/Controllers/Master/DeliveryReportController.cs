@@ -21,7 +21,7 @@ namespace WebSiteObvaria.Controllers.Master
         private readonly IPharmacy _pharmacyRepository;
         private readonly IDelivery _deliveryRepository;
 
-        public DeliveryReportController(ILogger<VentasController> logger
+        public DeliveryReportController(ILogger<DeliveryReportController> logger
             , IReportes reportesRepository
             , IPharmacy pharmacyRepository
             , IHttpContextAccessor httpContextAccessor

@@ -20,7 +20,7 @@ namespace WebSiteObvaria.Controllers.Master
         private readonly IHttpContextAccessor _httpContextAccessor;
         private readonly IPharmacy _pharmacyRepository;
 
-        public ReportesController(ILogger<VentasController> logger, IReportes reportesRepository,IPharmacy pharmacyRepository, IHttpContextAccessor httpContextAccessor)
+        public ReportesController(ILogger<ReportesController> logger, IReportes reportesRepository,IPharmacy pharmacyRepository, IHttpContextAccessor httpContextAccessor)
         {
             _logger = logger;
             _httpContextAccessor = httpContextAccessor;
