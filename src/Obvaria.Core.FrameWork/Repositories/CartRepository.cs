@@ -294,7 +294,7 @@ namespace Obvaria.Core.FrameWork.Repositories
                 // ToString follows the current culture, so a comma decimal separator is swapped
                 // for a dot: 12,5 is written as 12.5.
                 XElement xmlProducts = new XElement("PRODUCTS",
-                    from product in Products.Cast<DetailsOrderStatusDto>()
+                    from product in Products
                     select new XElement("PRODUCT",
                         new XElement("GTIN", product.GTIN.ToString()),
                         new XElement("UNITPRICE", product.UnitPrice.ToString().Replace(',', '.')),

@@ -277,7 +277,7 @@ namespace Obvaria.Core.FrameWork.Repositories
                 _ldato.Parametros.Add("@VBUSCAR", string.IsNullOrWhiteSpace(search) ? (object)DBNull.Value : search.Trim());
                 // A null active flag is sent as NULL. true and false are passed through as they
                 // are.
-                _ldato.Parametros.Add("@BACTIVO", active.HasValue ? (object)active.Value : (object)DBNull.Value);
+                _ldato.Parametros.Add("@BACTIVO", active.HasValue ? (object)active.Value : DBNull.Value);
                 // start and length go to the procedure unchecked, so negative or zero values reach
                 // it as given.
                 _ldato.Parametros.Add("@INICIO", start);

@@ -23,7 +23,7 @@ namespace Obvaria.Core.FrameWork.Repositories
         #endregion Variables
 
         #region Constructor
-        public DeliveryOrderStatusRepository(IConfiguration configuration, ILogger<DeliveryRepository> logger)
+        public DeliveryOrderStatusRepository(IConfiguration configuration, ILogger<DeliveryOrderStatusRepository> logger)
         {
             _logger = logger;
             _configuration = configuration;

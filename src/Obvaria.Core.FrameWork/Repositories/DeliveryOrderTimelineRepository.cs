@@ -22,7 +22,7 @@ namespace Obvaria.Core.FrameWork.Repositories
         #endregion
 
         #region Constructor
-        public DeliveryOrderTimelineRepository(IConfiguration configuration, ILogger<DeliveryClientRepository> logger)
+        public DeliveryOrderTimelineRepository(IConfiguration configuration, ILogger<DeliveryOrderTimelineRepository> logger)
         {
             _logger = logger;
             _configuration = configuration;
@@ -47,24 +47,24 @@ namespace Obvaria.Core.FrameWork.Repositories
 
                 if (State is null)
                 {
-                    ((Dictionary<string, object>)_ldato.Parametros).Add("@IESTADO", DBNull.Value);
+                    _ldato.Parametros.Add("@IESTADO", DBNull.Value);
                 }
                 else
                 {
-                    ((Dictionary<string, object>)_ldato.Parametros).Add("@IESTADO", State);
+                    _ldato.Parametros.Add("@IESTADO", State);
                 }
                 if (City is null)
                 {
-                    ((Dictionary<string, object>)_ldato.Parametros).Add("@ICIUDAD", DBNull.Value);
+                    _ldato.Parametros.Add("@ICIUDAD", DBNull.Value);
                 }
                 else
                 {
-                    ((Dictionary<string, object>)_ldato.Parametros).Add("@ICIUDAD", City);
+                    _ldato.Parametros.Add("@ICIUDAD", City);
                 }
 
                 _ldato.Esquema = GetOrdersByPharmacies();
                 // The reader's list is returned as-is, one entry per row of the procedure.
-                return await Task.FromResult(_ldato.EjecutarReader<DeliveryOrderTimelinePharmacy>(new DeliveryOrderTimelinePharmacy(), "USP_DSF_GETCANTORDENDELIVERYPORFARMACIA", (Dictionary<string, object>)_ldato.Parametros, _ldato.Esquema, 30).Valor);
+                return await Task.FromResult(_ldato.EjecutarReader<DeliveryOrderTimelinePharmacy>(new DeliveryOrderTimelinePharmacy(), "USP_DSF_GETCANTORDENDELIVERYPORFARMACIA", _ldato.Parametros, _ldato.Esquema, 30).Valor);
             }
             catch (Exception ex)
             {
@@ -86,28 +86,28 @@ namespace Obvaria.Core.FrameWork.Repositories
             SqlData _ldato = new SqlData(_connectionString, "Microsoft.Data.SqlClient");
             try
             {
-                ((Dictionary<string, object>)_ldato.Parametros).Add("@IFARMACIA", Pharmacy);
+                _ldato.Parametros.Add("@IFARMACIA", Pharmacy);
                 if (sinceDate is null)
                 {
-                    ((Dictionary<string, object>)_ldato.Parametros).Add("@DDESDE", DBNull.Value);
+                    _ldato.Parametros.Add("@DDESDE", DBNull.Value);
                 }
                 else
                 {
-                    ((Dictionary<string, object>)_ldato.Parametros).Add("@DDESDE", sinceDate);
+                    _ldato.Parametros.Add("@DDESDE", sinceDate);
                 }
                 if (untilDate is null)
                 {
-                    ((Dictionary<string, object>)_ldato.Parametros).Add("@DHASTA", DBNull.Value);
+                    _ldato.Parametros.Add("@DHASTA", DBNull.Value);
                 }
                 else
                 {
-                    ((Dictionary<string, object>)_ldato.Parametros).Add("@DHASTA", untilDate);
+                    _ldato.Parametros.Add("@DHASTA", untilDate);
                 }
 
 
 
                 _ldato.Esquema = GetOrdersByPharmacy();
-                return await Task.FromResult(_ldato.EjecutarReader<DeliveryOrderTimeline>(new DeliveryOrderTimeline(), "USP_DSF_GETORDENDELIVERYPORFARMACIA", (Dictionary<string, object>)_ldato.Parametros, _ldato.Esquema, 30).Valor);
+                return await Task.FromResult(_ldato.EjecutarReader<DeliveryOrderTimeline>(new DeliveryOrderTimeline(), "USP_DSF_GETORDENDELIVERYPORFARMACIA", _ldato.Parametros, _ldato.Esquema, 30).Valor);
             }
             catch (Exception ex)
             {

@@ -23,7 +23,7 @@ namespace Obvaria.Core.FrameWork.Repositories
         #endregion
 
         #region Constructor
-        public DeliveryResourceRepository(IConfiguration configuration, ILogger<DeliveryClientRepository> logger)
+        public DeliveryResourceRepository(IConfiguration configuration, ILogger<DeliveryResourceRepository> logger)
         {
             _logger = logger;
             _configuration = configuration;
@@ -43,12 +43,12 @@ namespace Obvaria.Core.FrameWork.Repositories
             SqlData _ldato = new SqlData(_connectionString, "Microsoft.Data.SqlClient");
             try
             {
-                ((Dictionary<string, object>)_ldato.Parametros).Add("@VCATEGORIA", Categoria.VDescripcion);
+                _ldato.Parametros.Add("@VCATEGORIA", Categoria.VDescripcion);
                 _ldato.Esquema = GetSchemeResult();
                 // EjecutarReader runs synchronously. Task.FromResult only wraps the finished
                 // result, so the calling thread is held for the whole query. Find(x => true) takes
                 // the first row, or null when the list is empty.
-                return await Task.FromResult(_ldato.EjecutarReader<MessageResult>(new MessageResult(), "USP_DSF_INCRECURSOCATEGORIA", (Dictionary<string, object>)_ldato.Parametros, _ldato.Esquema, 30).Valor.Find(x => true)) ?? (null);
+                return await Task.FromResult(_ldato.EjecutarReader<MessageResult>(new MessageResult(), "USP_DSF_INCRECURSOCATEGORIA", _ldato.Parametros, _ldato.Esquema, 30).Valor.Find(x => true));
             }
             catch (Exception ex)
             {
@@ -69,20 +69,20 @@ namespace Obvaria.Core.FrameWork.Repositories
             SqlData _ldato = new SqlData(_connectionString, "Microsoft.Data.SqlClient");
             try
             {
-                ((Dictionary<string, object>)_ldato.Parametros).Add("@ICATEGORIA", ICategoria);
+                _ldato.Parametros.Add("@ICATEGORIA", ICategoria);
                 // A missing description is sent as DBNull.Value because ADO.NET treats a plain
                 // null parameter value as not supplied rather than as SQL NULL. The parameter is
                 // therefore always present.
                 if (VDescripcion == null)
                 {
-                    ((Dictionary<string, object>)_ldato.Parametros).Add("@VDESCRIPCION", DBNull.Value);
+                    _ldato.Parametros.Add("@VDESCRIPCION", DBNull.Value);
                 }
                 else
                 {
-                    ((Dictionary<string, object>)_ldato.Parametros).Add("@VDESCRIPCION", VDescripcion);
+                    _ldato.Parametros.Add("@VDESCRIPCION", VDescripcion);
                 }
                 _ldato.Esquema = GetEsquemaCategoria();
-                return await Task.FromResult(_ldato.EjecutarReader<DeliveryResourceCategory>(new DeliveryResourceCategory(), "USP_DSF_CONRECURSOCATEGORIA", (Dictionary<string, object>)_ldato.Parametros, _ldato.Esquema, 30).Valor.Find(x => true)) ?? (null);
+                return await Task.FromResult(_ldato.EjecutarReader<DeliveryResourceCategory>(new DeliveryResourceCategory(), "USP_DSF_CONRECURSOCATEGORIA", _ldato.Parametros, _ldato.Esquema, 30).Valor.Find(x => true));
             }
             catch (Exception ex)
             {
@@ -102,14 +102,14 @@ namespace Obvaria.Core.FrameWork.Repositories
             {
                 if (VDescripcion == null)
                 {
-                    ((Dictionary<string, object>)_ldato.Parametros).Add("@VDESCRIPCION", DBNull.Value);
+                    _ldato.Parametros.Add("@VDESCRIPCION", DBNull.Value);
                 }
                 else
                 {
-                    ((Dictionary<string, object>)_ldato.Parametros).Add("@VDESCRIPCION", VDescripcion);
+                    _ldato.Parametros.Add("@VDESCRIPCION", VDescripcion);
                 }
                 _ldato.Esquema = GetEsquemaCategoria();
-                return await Task.FromResult(_ldato.EjecutarReader<DeliveryResourceCategory>(new DeliveryResourceCategory(), "USP_DSF_CONRECURSOCATEGORIA", (Dictionary<string, object>)_ldato.Parametros, _ldato.Esquema, 30).Valor);
+                return await Task.FromResult(_ldato.EjecutarReader<DeliveryResourceCategory>(new DeliveryResourceCategory(), "USP_DSF_CONRECURSOCATEGORIA", _ldato.Parametros, _ldato.Esquema, 30).Valor);
             }
             catch (Exception ex)
             {
@@ -127,10 +127,10 @@ namespace Obvaria.Core.FrameWork.Repositories
             SqlData _ldato = new SqlData(_connectionString, "Microsoft.Data.SqlClient");
             try
             {
-                ((Dictionary<string, object>)_ldato.Parametros).Add("@ICATEGORIA", Categoria.ICategoria);
-                ((Dictionary<string, object>)_ldato.Parametros).Add("@VCATEGORIA", Categoria.VDescripcion);
+                _ldato.Parametros.Add("@ICATEGORIA", Categoria.ICategoria);
+                _ldato.Parametros.Add("@VCATEGORIA", Categoria.VDescripcion);
                 _ldato.Esquema = GetSchemeResult();
-                return await Task.FromResult(_ldato.EjecutarReader<MessageResult>(new MessageResult(), "USP_DSF_ACTRECURSOCATEGORIA", (Dictionary<string, object>)_ldato.Parametros, _ldato.Esquema, 30).Valor.Find(x => true)) ?? (null);
+                return await Task.FromResult(_ldato.EjecutarReader<MessageResult>(new MessageResult(), "USP_DSF_ACTRECURSOCATEGORIA", _ldato.Parametros, _ldato.Esquema, 30).Valor.Find(x => true));
             }
             catch (Exception ex)
             {
@@ -152,9 +152,9 @@ namespace Obvaria.Core.FrameWork.Repositories
             SqlData _ldato = new SqlData(_connectionString, "Microsoft.Data.SqlClient");
             try
             {
-                ((Dictionary<string, object>)_ldato.Parametros).Add("@ICATEGORIA", ICategoria);
+                _ldato.Parametros.Add("@ICATEGORIA", ICategoria);
                 _ldato.Esquema = GetSchemeResult();
-                return await Task.FromResult(_ldato.EjecutarReader<MessageResult>(new MessageResult(), "USP_DSF_DELRECURSOCATEGORIA", (Dictionary<string, object>)_ldato.Parametros, _ldato.Esquema, 30).Valor.Find(x => true)) ?? (null);
+                return await Task.FromResult(_ldato.EjecutarReader<MessageResult>(new MessageResult(), "USP_DSF_DELRECURSOCATEGORIA", _ldato.Parametros, _ldato.Esquema, 30).Valor.Find(x => true));
             }
             catch (Exception ex)
             {
@@ -172,10 +172,10 @@ namespace Obvaria.Core.FrameWork.Repositories
             SqlData _ldato = new SqlData(_connectionString, "Microsoft.Data.SqlClient");
             try
             {
-                ((Dictionary<string, object>)_ldato.Parametros).Add("@ICATEGORIA", Message.ICategoria);
-                ((Dictionary<string, object>)_ldato.Parametros).Add("@VMENSAJE", Message.VDescripcion);
+                _ldato.Parametros.Add("@ICATEGORIA", Message.ICategoria);
+                _ldato.Parametros.Add("@VMENSAJE", Message.VDescripcion);
                 _ldato.Esquema = GetSchemeResult();
-                return await Task.FromResult(_ldato.EjecutarReader<MessageResult>(new MessageResult(), "USP_DSF_INCRECURSOMENSAJE", (Dictionary<string, object>)_ldato.Parametros, _ldato.Esquema, 30).Valor.Find(x => true)) ?? (null);
+                return await Task.FromResult(_ldato.EjecutarReader<MessageResult>(new MessageResult(), "USP_DSF_INCRECURSOMENSAJE", _ldato.Parametros, _ldato.Esquema, 30).Valor.Find(x => true));
             }
             catch (Exception ex)
             {
@@ -193,9 +193,9 @@ namespace Obvaria.Core.FrameWork.Repositories
             SqlData _ldato = new SqlData(_connectionString, "Microsoft.Data.SqlClient");
             try
             {
-                ((Dictionary<string, object>)_ldato.Parametros).Add("@IMENSAJE", IMensaje);
+                _ldato.Parametros.Add("@IMENSAJE", IMensaje);
                 _ldato.Esquema = GetEsquemaMensaje();
-                return await Task.FromResult(_ldato.EjecutarReader<DeliveryResourceMessage>(new DeliveryResourceMessage(), "USP_DSF_CONRECURSOMENSAJE", (Dictionary<string, object>)_ldato.Parametros, _ldato.Esquema, 30).Valor.Find(x => true)) ?? (null);
+                return await Task.FromResult(_ldato.EjecutarReader<DeliveryResourceMessage>(new DeliveryResourceMessage(), "USP_DSF_CONRECURSOMENSAJE", _ldato.Parametros, _ldato.Esquema, 30).Valor.Find(x => true));
             }
             catch (Exception ex)
             {
@@ -216,9 +216,9 @@ namespace Obvaria.Core.FrameWork.Repositories
             SqlData _ldato = new SqlData(_connectionString, "Microsoft.Data.SqlClient");
             try
             {
-                ((Dictionary<string, object>)_ldato.Parametros).Add("@ICATEGORIA", ICategoria);
+                _ldato.Parametros.Add("@ICATEGORIA", ICategoria);
                 _ldato.Esquema = GetEsquemaMensaje();
-                return await Task.FromResult(_ldato.EjecutarReader<DeliveryResourceMessage>(new DeliveryResourceMessage(), "USP_DSF_CONRECURSOMENSAJE", (Dictionary<string, object>)_ldato.Parametros, _ldato.Esquema, 30).Valor);
+                return await Task.FromResult(_ldato.EjecutarReader<DeliveryResourceMessage>(new DeliveryResourceMessage(), "USP_DSF_CONRECURSOMENSAJE", _ldato.Parametros, _ldato.Esquema, 30).Valor);
             }
             catch (Exception ex)
             {
@@ -239,10 +239,10 @@ namespace Obvaria.Core.FrameWork.Repositories
             SqlData _ldato = new SqlData(_connectionString, "Microsoft.Data.SqlClient");
             try
             {
-                ((Dictionary<string, object>)_ldato.Parametros).Add("@IMENSAJE", Mensaje.IMensaje);
-                ((Dictionary<string, object>)_ldato.Parametros).Add("@VMENSAJE", Mensaje.VDescripcion);
+                _ldato.Parametros.Add("@IMENSAJE", Mensaje.IMensaje);
+                _ldato.Parametros.Add("@VMENSAJE", Mensaje.VDescripcion);
                 _ldato.Esquema = GetSchemeResult();
-                return await Task.FromResult(_ldato.EjecutarReader<MessageResult>(new MessageResult(), "USP_DSF_ACTRECURSOMENSAJE", (Dictionary<string, object>)_ldato.Parametros, _ldato.Esquema, 30).Valor.Find(x => true)) ?? (null);
+                return await Task.FromResult(_ldato.EjecutarReader<MessageResult>(new MessageResult(), "USP_DSF_ACTRECURSOMENSAJE", _ldato.Parametros, _ldato.Esquema, 30).Valor.Find(x => true));
             }
             catch (Exception ex)
             {
@@ -260,9 +260,9 @@ namespace Obvaria.Core.FrameWork.Repositories
             SqlData _ldato = new SqlData(_connectionString, "Microsoft.Data.SqlClient");
             try
             {
-                ((Dictionary<string, object>)_ldato.Parametros).Add("@IMENSAJE", IMensaje);
+                _ldato.Parametros.Add("@IMENSAJE", IMensaje);
                 _ldato.Esquema = GetSchemeResult();
-                return await Task.FromResult(_ldato.EjecutarReader<MessageResult>(new MessageResult(), "USP_DSF_DELRECURSOMENSAJE", (Dictionary<string, object>)_ldato.Parametros, _ldato.Esquema, 30).Valor.Find(x => true)) ?? (null);
+                return await Task.FromResult(_ldato.EjecutarReader<MessageResult>(new MessageResult(), "USP_DSF_DELRECURSOMENSAJE", _ldato.Parametros, _ldato.Esquema, 30).Valor.Find(x => true));
             }
             catch (Exception ex)
             {
@@ -283,9 +283,9 @@ namespace Obvaria.Core.FrameWork.Repositories
             SqlData _ldato = new SqlData(_connectionString, "Microsoft.Data.SqlClient");
             try
             {
-                ((Dictionary<string, object>)_ldato.Parametros).Add("@IIMAGEN", IImagen);
+                _ldato.Parametros.Add("@IIMAGEN", IImagen);
                 _ldato.Esquema = GetEsquemaImagen();
-                return await Task.FromResult(_ldato.EjecutarReader<DeliveryResourceImage>(new DeliveryResourceImage(), "USP_DSF_CONRECURSOIMAGEN", (Dictionary<string, object>)_ldato.Parametros, _ldato.Esquema, 30).Valor.Find(x => true)) ?? (null);
+                return await Task.FromResult(_ldato.EjecutarReader<DeliveryResourceImage>(new DeliveryResourceImage(), "USP_DSF_CONRECURSOIMAGEN", _ldato.Parametros, _ldato.Esquema, 30).Valor.Find(x => true));
             }
             catch (Exception ex)
             {
@@ -303,9 +303,9 @@ namespace Obvaria.Core.FrameWork.Repositories
             SqlData _ldato = new SqlData(_connectionString, "Microsoft.Data.SqlClient");
             try
             {
-                ((Dictionary<string, object>)_ldato.Parametros).Add("@IMENSAJE", IMensaje);
+                _ldato.Parametros.Add("@IMENSAJE", IMensaje);
                 _ldato.Esquema = GetEsquemaImagen();
-                return await Task.FromResult(_ldato.EjecutarReader<DeliveryResourceImage>(new DeliveryResourceImage(), "USP_DSF_CONRECURSOIMAGEN", (Dictionary<string, object>)_ldato.Parametros, _ldato.Esquema, 30).Valor);
+                return await Task.FromResult(_ldato.EjecutarReader<DeliveryResourceImage>(new DeliveryResourceImage(), "USP_DSF_CONRECURSOIMAGEN", _ldato.Parametros, _ldato.Esquema, 30).Valor);
             }
             catch (Exception ex)
             {

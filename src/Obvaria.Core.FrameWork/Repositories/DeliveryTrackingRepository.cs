@@ -21,7 +21,7 @@ namespace Obvaria.Core.FrameWork.Repositories
         private readonly IConfiguration _configuration;
         private string _connectionString { get; set; }
 
-        public DeliveryTrackingRepository(IConfiguration configuration, ILogger<DeliveryClientRepository> logger)
+        public DeliveryTrackingRepository(IConfiguration configuration, ILogger<DeliveryTrackingRepository> logger)
         {
             _logger = logger;
             _configuration = configuration;

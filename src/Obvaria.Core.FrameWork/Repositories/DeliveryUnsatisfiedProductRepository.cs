@@ -21,7 +21,7 @@ namespace Obvaria.Core.FrameWork.Repositories
         private readonly IConfiguration _configuration;
         private string _connectionString { get; set; }
 
-        public DeliveryUnsatisfiedProductRepository(IConfiguration configuration, ILogger<IDeliveryUnsatisfiedProduct> logger)
+        public DeliveryUnsatisfiedProductRepository(IConfiguration configuration, ILogger<DeliveryUnsatisfiedProductRepository> logger)
         {
             _logger = logger;
             _configuration = configuration;

@@ -25,7 +25,7 @@ namespace Obvaria.Core.FrameWork.Repositories
         private readonly IConfiguration _configuration;
         private string _connectionString { get; set; }
 
-        public EstadisticaComprasVentasRepository(IConfiguration configuration, ILogger<ProductReviewRepository> logger)
+        public EstadisticaComprasVentasRepository(IConfiguration configuration, ILogger<EstadisticaComprasVentasRepository> logger)
         {
             _logger = logger;
             _configuration = configuration;

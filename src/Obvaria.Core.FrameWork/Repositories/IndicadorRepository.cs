@@ -1,6 +1,7 @@
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using Obvaria.Core.DataProvider.Data;
+using Obvaria.Core.FrameWork.Enum;
 using Obvaria.Core.FrameWork.Services;
 using Obvaria.Core.FrameWork.Models;
 using System;
@@ -73,7 +74,7 @@ namespace Obvaria.Core.FrameWork.Repositories
             {
                 _ldato.Parametros.Add("@IDPHARMACY", IdPharmacy);
                 // 2 selects months and must stay paired with GetEsquemaMonth.
-                _ldato.Parametros.Add("@FRECUENCY", 2);
+                _ldato.Parametros.Add("@FRECUENCY", (int)EnumTypeFrecuency.Month);
                 _ldato.Esquema = GetEsquemaMonth();
                 return await Task.FromResult(_ldato.EjecutarReader(new MonthIndicator(), "USP_PHARM_GET_USP_PRODUCT_INDICADOR_BY_PHARMACY", _ldato.Parametros, _ldato.Esquema, 30).Valor);
             }
@@ -91,7 +92,7 @@ namespace Obvaria.Core.FrameWork.Repositories
             {
                 _ldato.Parametros.Add("@IDPHARMACY", IdPharmacy);
                 // 0 selects days and must stay paired with GetEsquemaDay.
-                _ldato.Parametros.Add("@FRECUENCY", 0);
+                _ldato.Parametros.Add("@FRECUENCY", (int)EnumTypeFrecuency.Day);
                 _ldato.Esquema = GetEsquemaDay();
                 return await Task.FromResult(_ldato.EjecutarReader(new DayIndicator(), "USP_PHARM_GET_USP_PRODUCT_INDICADOR_BY_PHARMACY", _ldato.Parametros, _ldato.Esquema, 30).Valor);
             }
@@ -110,7 +111,7 @@ namespace Obvaria.Core.FrameWork.Repositories
             {
                 _ldato.Parametros.Add("@IDPHARMACY", IdPharmacy);
                 // 1 selects weeks and must stay paired with GetEsquemaWeek.
-                _ldato.Parametros.Add("@FRECUENCY", 1);
+                _ldato.Parametros.Add("@FRECUENCY", (int)EnumTypeFrecuency.Week);
                 _ldato.Esquema = GetEsquemaWeek();
                 return await Task.FromResult(_ldato.EjecutarReader(new WeekIndicator(), "USP_PHARM_GET_USP_PRODUCT_INDICADOR_BY_PHARMACY", _ldato.Parametros, _ldato.Esquema, 30).Valor);
             }

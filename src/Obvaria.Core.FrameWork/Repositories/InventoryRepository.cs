@@ -39,10 +39,10 @@ namespace Obvaria.Core.FrameWork.Repositories
             // The default range runs from 30 days before today up to today. It uses the server's
             // local clock with the time of day dropped.
             if (FechaDesde == null)
-                FechaDesde = Convert.ToString(DateTime.Now.Date.AddDays(-30).ToString("yyyy/MM/dd"));
+                FechaDesde = DateTime.Now.Date.AddDays(-30).ToString("yyyy/MM/dd");
 
             if (FechaHasta == null)
-                FechaHasta = Convert.ToString(DateTime.Now.Date.ToString("yyyy/MM/dd"));
+                FechaHasta = DateTime.Now.Date.ToString("yyyy/MM/dd");
 
            
             SqlData _ldato = new SqlData(_connectionString, "Microsoft.Data.SqlClient");

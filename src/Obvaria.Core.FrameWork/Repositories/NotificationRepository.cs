@@ -21,7 +21,7 @@ namespace Obvaria.Core.FrameWork.Repositories
         private readonly IConfiguration _configuration;
         private string _connectionString { get; set; }
 
-        public NotificationRepository(IConfiguration configuration, ILogger<DeliveryRepository> logger)
+        public NotificationRepository(IConfiguration configuration, ILogger<NotificationRepository> logger)
         {
             _logger = logger;
             _configuration = configuration;

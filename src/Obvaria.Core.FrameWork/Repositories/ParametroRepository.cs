@@ -17,7 +17,7 @@ namespace Obvaria.Core.FrameWork.Repositories
         private readonly IConfiguration _configuration;
         private string _connectionString { get; set; }
 
-        public ParametroRepository(IConfiguration configuration, ILogger<PharmacyRepository> logger)
+        public ParametroRepository(IConfiguration configuration, ILogger<ParametroRepository> logger)
         {
             _logger = logger;
             _configuration = configuration;

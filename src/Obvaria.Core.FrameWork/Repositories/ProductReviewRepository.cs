@@ -74,13 +74,12 @@ namespace Obvaria.Core.FrameWork.Repositories
                 return xmlDoc.InnerXml;
             };
         }
-        public async Task<List<Producto>> TopProductosPorFarmacia(long Pharmacy, string FechaDesde, string FechaHasta)
+        public async Task<List<Producto>> TopProductosPorFarmacia(long IdPharmacy, string FechaDesde, string FechaHasta)
         {
             var _ldato = new SqlData(_connectionString, "Microsoft.Data.SqlClient");
-            var xmlPharmacy = ToXML(Pharmacy);
             try
             {
-                _ldato.Parametros.Add("@IFARMACIA", Pharmacy);
+                _ldato.Parametros.Add("@IFARMACIA", IdPharmacy);
                 _ldato.Parametros.Add("@IESTADO", null);
                 _ldato.Parametros.Add("@FECHAINICIO", FechaDesde);
                 _ldato.Parametros.Add("@FECHAFIN", FechaHasta);

@@ -579,7 +579,7 @@ namespace Obvaria.Core.FrameWork.Repositories
             try
             {
                 XElement xEmpList = new XElement("FARMACIASSELECCIONADAS",
-                   from farmacia in Farmacias.Cast<Pharmacy>()
+                   from farmacia in Farmacias
                    select new XElement("FARMACIA",
                                  new XElement("IFARMACIA", farmacia.Id.ToString())
                            )

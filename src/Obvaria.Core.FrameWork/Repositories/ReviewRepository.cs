@@ -135,14 +135,14 @@ namespace Obvaria.Core.FrameWork.Repositories
             {
                 // Both top-product methods pass the same 90 to EjecutarReader as an extra
                 // argument.
-                int _days = 90;
+                int _commandTimeout = 90;
                 // Sending SQL NULL instead of an id lets the same procedure serve the
                 // all-pharmacies list. GetTopProductReviewByPharmacy filters it by one id.
                 _ldato.Parametros.Add("@IDPHARMACY", DBNull.Value);
                 _ldato.Esquema = GetEsquemaMaster();
                 // Take(10) trims after every row has come back, keeping the procedure's order. If
                 // 25 rows are returned, the first 10 are kept.
-                return await Task.FromResult((_ldato.EjecutarReader<Product>(new Product(), "USP_PHARM_GET_ITEMS_PRODUCT_REVIEW", _ldato.Parametros, _ldato.Esquema, _days).Valor).Take(10).ToList());
+                return await Task.FromResult((_ldato.EjecutarReader<Product>(new Product(), "USP_PHARM_GET_ITEMS_PRODUCT_REVIEW", _ldato.Parametros, _ldato.Esquema, _commandTimeout).Valor).Take(10).ToList());
             }
             catch (Exception ex)
             {
@@ -159,10 +159,10 @@ namespace Obvaria.Core.FrameWork.Repositories
             SqlData _ldato = new SqlData(_connectionString, "Microsoft.Data.SqlClient");
             try
             {
-                int _days = 90;
+                int _commandTimeout = 90;
                 _ldato.Parametros.Add("@IDPHARMACY", IdPharmacy);
                 _ldato.Esquema = GetEsquemaMaster();
-                return await Task.FromResult((_ldato.EjecutarReader<Product>(new Product(), "USP_PHARM_GET_ITEMS_PRODUCT_REVIEW", _ldato.Parametros, _ldato.Esquema, _days).Valor).Take(10).ToList());
+                return await Task.FromResult((_ldato.EjecutarReader<Product>(new Product(), "USP_PHARM_GET_ITEMS_PRODUCT_REVIEW", _ldato.Parametros, _ldato.Esquema, _commandTimeout).Valor).Take(10).ToList());
             }
             catch (Exception ex)
             {

@@ -21,7 +21,7 @@ namespace Obvaria.Core.FrameWork.Repositories
         private readonly ILogger _logger;
         private readonly IConfiguration _configuration;
         private string _connectionString { get; set; }
-        public ShippingRepository(IConfiguration configuration, ILogger<SocialMediaRepository> logger)
+        public ShippingRepository(IConfiguration configuration, ILogger<ShippingRepository> logger)
         {
             _logger = logger;
             _configuration = configuration;

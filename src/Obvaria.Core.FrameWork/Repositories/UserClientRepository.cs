@@ -42,7 +42,7 @@ namespace Obvaria.Core.FrameWork.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogWarning("Method: {0}, Message: {1}", new object[] { "Create", ex.Message });
+                _logger.LogWarning("Method: {0}, Message: {1}", "Create", ex.Message);
                 throw new Exception("Error al registrar usuario Cliente.");
             }
             finally
@@ -70,7 +70,7 @@ namespace Obvaria.Core.FrameWork.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogWarning("Method: {0}, Message: {1}", new object[] { "AddClient", ex.Message });
+                _logger.LogWarning("Method: {0}, Message: {1}", "AddClient", ex.Message);
                 throw new Exception("Error al registrar usuario Cliente.");
             }
             finally
@@ -100,7 +100,7 @@ namespace Obvaria.Core.FrameWork.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogWarning("Method: {0}, Message: {1}", new object[] { "Update", ex.Message });
+                _logger.LogWarning("Method: {0}, Message: {1}", "Update", ex.Message);
                 throw new Exception("Error al modificar usuario Cliente.");
             }
             finally
@@ -124,7 +124,7 @@ namespace Obvaria.Core.FrameWork.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogWarning("Method: {0}, Message: {1}", new object[] { "ResetPassword", ex.Message });
+                _logger.LogWarning("Method: {0}, Message: {1}", "ResetPassword", ex.Message);
                 throw new Exception("Error al modificar contraseña.");
             }
             finally
@@ -148,7 +148,7 @@ namespace Obvaria.Core.FrameWork.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogWarning("Method: {0}, Message: {1}", new object[] { "ResetPassword", ex.Message });
+                _logger.LogWarning("Method: {0}, Message: {1}", "ResetPassword", ex.Message);
                 throw new Exception("Error al modificar contraseña.");
             }
             finally
@@ -172,7 +172,7 @@ namespace Obvaria.Core.FrameWork.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogWarning("Method: {0}, Message: {1}", new object[] { "AddResetPassword", ex.Message });
+                _logger.LogWarning("Method: {0}, Message: {1}", "AddResetPassword", ex.Message);
                 throw new Exception("Error al modificar contraseña.");
             }
             finally
@@ -204,7 +204,7 @@ namespace Obvaria.Core.FrameWork.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogWarning("Method: {0}, Message: {1}", new object[] { "Auntenticate", ex.Message });
+                _logger.LogWarning("Method: {0}, Message: {1}", "Auntenticate", ex.Message);
                 throw new Exception("Error al autenticar usuario.");
             }
             finally
@@ -227,7 +227,7 @@ namespace Obvaria.Core.FrameWork.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogWarning("Method: {0}, Message: {1}", new object[] { "GetByEmail", ex.Message });
+                _logger.LogWarning("Method: {0}, Message: {1}", "GetByEmail", ex.Message);
                 throw new Exception("Error to try of get User Client.");
             }
             finally
@@ -249,7 +249,7 @@ namespace Obvaria.Core.FrameWork.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogWarning("Method: {0}, Message: {1}", new object[] { "GetById", ex.Message });
+                _logger.LogWarning("Method: {0}, Message: {1}", "GetById", ex.Message);
                 throw new Exception("Error to try of get User Client.");
             }
             finally
@@ -272,7 +272,7 @@ namespace Obvaria.Core.FrameWork.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogWarning("Method: {0}, Message: {1}", new object[] { "GetClientById", ex.Message });
+                _logger.LogWarning("Method: {0}, Message: {1}", "GetClientById", ex.Message);
                 throw new Exception("Error to try of get User Client.");
             }
             finally
@@ -294,7 +294,7 @@ namespace Obvaria.Core.FrameWork.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogWarning("Method: {0}, Message: {1}", new object[] { "GetAll", ex.Message });
+                _logger.LogWarning("Method: {0}, Message: {1}", "GetAll", ex.Message);
                 throw new Exception("Error to try of get User Clients All.");
             }
             finally
@@ -316,7 +316,7 @@ namespace Obvaria.Core.FrameWork.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogWarning("Method: {0}, Message: {1}", new object[] { "GetAllByPharmacy", ex.Message });
+                _logger.LogWarning("Method: {0}, Message: {1}", "GetAllByPharmacy", ex.Message);
                 throw new Exception("Error to try of get User Clients All.");
             }
             finally
@@ -339,7 +339,7 @@ namespace Obvaria.Core.FrameWork.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogWarning("Method: {0}, Message: {1}", new object[] { "GetByKeyWord", ex.Message });
+                _logger.LogWarning("Method: {0}, Message: {1}", "GetByKeyWord", ex.Message);
                 throw new Exception("Error to try of get User Client.");
             }
             finally

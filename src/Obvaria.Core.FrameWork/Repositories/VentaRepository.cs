@@ -36,7 +36,7 @@ namespace Obvaria.Core.FrameWork.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogWarning("Method: {0}, Message: {1}", new object[] { "ObtenerVentas", ex.Message });
+                _logger.LogWarning("Method: {0}, Message: {1}", "ObtenerVentas", ex.Message);
                 throw new Exception("Error en ObtenerVentas.");
             }
             finally

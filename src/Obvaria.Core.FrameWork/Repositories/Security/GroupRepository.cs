@@ -258,7 +258,7 @@ namespace Obvaria.Core.FrameWork.Repositories.Security
                 // "0" is skipped because it is the id GetMenu gives the synthetic root node, not a
                 // real menu option.
                 xmlItems = new XElement("MENUOPTIONS",
-                  from option in menuOptions.Cast<string>()
+                  from option in menuOptions
                   where option != "0"
                   select new XElement("OPTION", new XElement("MENUID", option))
                  );

@@ -61,9 +61,9 @@ namespace Obvaria.Core.FrameWork.Repositories.Security
             if (existingUser != null && existingUser.UserId != request.UserId)
                 throw new InvalidOperationException("Usuario email ya existe.");
 
-            var user = await _groupRepository.GetById(request.GroupId).ConfigureAwait(false);
+            var group = await _groupRepository.GetById(request.GroupId).ConfigureAwait(false);
 
-            int? idPharmacy = ResolvePharmacyId(user.Name, request.IdCadena, request.IdCorporacion);
+            int? idPharmacy = ResolvePharmacyId(group.Name, request.IdCadena, request.IdCorporacion);
 
             // No Password is set here, so this path never hashes or passes a new password.
             var userModify = new User
@@ -72,7 +72,7 @@ namespace Obvaria.Core.FrameWork.Repositories.Security
                 Login = request.Login,
                 Name = request.Name,
                 Email = request.Email,
-                Group = user,
+                Group = group,
                 IdPharmacy = idPharmacy,
                 Active = request.Active
             };
