@@ -9,8 +9,6 @@ namespace AspNetCoreGeneratedDocument
     using Microsoft.AspNetCore.Mvc.Rendering;
     using Microsoft.AspNetCore.Mvc.ViewFeatures;
     using Obvaria.Core.FrameWork.Models;
-    using System.Threading.Tasks;
-    using Obvaria.Core.FrameWork.Models;
     [global::Microsoft.AspNetCore.Razor.Hosting.RazorSourceChecksumAttribute(@"Sha256", @"28d9b9d978fedc28fd876457c0ef72f0938089c343ec051d7f80069518a4f6c5", @"/Views/Cadena/_CadenaResult.cshtml")]
     [global::Microsoft.AspNetCore.Razor.Hosting.RazorSourceChecksumAttribute(@"Sha256", @"9cfd9d6a2f587c5fe964bdf54b0cc3c633ec8a6e47b88eb7537208dec9ec656e", @"/Views/_ViewImports.cshtml")]
     internal sealed class Views_Cadena__CadenaResult : global::Microsoft.AspNetCore.Mvc.Razor.RazorPage<List<Obvaria.Core.FrameWork.Models.Cadena>>
@@ -23,7 +21,7 @@ namespace AspNetCoreGeneratedDocument
             // then shows its "No hay registros disponibles." text.
             if (Model.Count > 0)
             {
-                foreach (Obvaria.Core.FrameWork.Models.Cadena item in Model)
+                foreach (Cadena item in Model)
                 {
                     WriteLiteral("        <tr>\r\n            <td class=\"client-avatar\"> </td>\r\n            <td");
             BeginWriteAttribute("class", " class=\"", 521, "\"", 529, 0);

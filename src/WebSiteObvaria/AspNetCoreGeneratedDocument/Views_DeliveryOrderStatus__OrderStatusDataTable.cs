@@ -657,19 +657,14 @@ WriteAttributeValue("", 4134, item.IOrdenEstatus, 4134, 22, false);
 </script>");
         }
         #pragma warning restore 1998
-        [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
         [global::Microsoft.AspNetCore.Mvc.Razor.Internal.RazorInjectAttribute]
         public IModelExpressionProvider ModelExpressionProvider { get; private set; }
-        [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
         [global::Microsoft.AspNetCore.Mvc.Razor.Internal.RazorInjectAttribute]
         public IUrlHelper Url { get; private set; }
-        [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
         [global::Microsoft.AspNetCore.Mvc.Razor.Internal.RazorInjectAttribute]
         public global::Microsoft.AspNetCore.Mvc.IViewComponentHelper Component { get; private set; }
-        [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
         [global::Microsoft.AspNetCore.Mvc.Razor.Internal.RazorInjectAttribute]
         public global::Microsoft.AspNetCore.Mvc.Rendering.IJsonHelper Json { get; private set; }
-        [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
         [global::Microsoft.AspNetCore.Mvc.Razor.Internal.RazorInjectAttribute]
         public global::Microsoft.AspNetCore.Mvc.Rendering.IHtmlHelper<IEnumerable<DeliveryOrderStatus>> Html { get; private set; }
     }

@@ -64,7 +64,7 @@ using Obvaria.Core.FrameWork.Models;
         /// </summary>
         public override async Task ExecuteAsync()
         {
-            global::Microsoft.AspNetCore.Html.IHtmlContent content = Json.Serialize(Model);
+            var content = Json.Serialize(Model);
             WriteLiteral("<div id=\"table-box\" class=\"table-responsive\">\r\n    <table id=\"pharmacy-list-table\" class=\"table table-hover dataTables-deliverypharmacy\">\r\n        <thead>\r\n            <tr>\r\n                <th>ID</th>\r\n                <th>Farmacia</th>\r\n                <th>Correo electrónico</th>\r\n                <th>Teléfono</th>\r\n                <th>Cant. órdenes en tiempos ópt.</th>\r\n                <th>Cant. órdenes fuera de tiempo</th>\r\n                <th>Total órdenes</th>\r\n                <th>Acciones</th>\r\n            </tr>\r\n        </thead>\r\n        <tbody>\r\n");
 #line 19 "/Views/DeliveryTimeline/_PharmacyOrdersDataTable.cshtml"
              // With no pharmacies both the body and the footer stay empty, and DataTables shows

@@ -57,10 +57,10 @@ namespace AspNetCoreGeneratedDocument
                     // The unit values divide stored totals by the dispatched quantity. A zero
                     // quantity takes the line's unit price and unit VAT, so a quantity typed later
                     // into that row still totals.
-                    decimal ivaUnitario = item.ICantidad > 0 ? (decimal)item.NAlicuotaTotal / (decimal)item.ICantidad : item.NAlicuota;
+                    decimal ivaUnitario = item.ICantidad > 0 ? item.NAlicuotaTotal / (decimal)item.ICantidad : item.NAlicuota;
                     // Per-unit total including VAT. For example, a stored total of 43.50 over 3
                     // units gives 14.50.
-                    decimal totalUnitarioFinal = item.ICantidad > 0 ? (decimal)item.NMontoTotal / (decimal)item.ICantidad : item.NPrecio + item.NAlicuota;
+                    decimal totalUnitarioFinal = item.ICantidad > 0 ? item.NMontoTotal / (decimal)item.ICantidad : item.NPrecio + item.NAlicuota;
 
 #line default
 #line hidden

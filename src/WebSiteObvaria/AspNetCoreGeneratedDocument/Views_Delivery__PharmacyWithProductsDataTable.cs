@@ -299,7 +299,7 @@ WriteAttributeValue("", 3237, item.Existencia, 3237, 20, false);
                                                        // The Precio > 0 guard avoids dividing by zero, so a
                                                        // zero-priced item shows 0.00 here even when
                                                        // PrecioDolar is not zero.
-                                                       Write((item.Precio > decimal.Zero ? item.PrecioDolar + (item.PrecioDolar * (item.Alicuota / item.Precio)) : decimal.Zero).ToString("n2", CultureInfo.InvariantCulture));
+                                                       Write((item.Precio > 0m ? item.PrecioDolar + (item.PrecioDolar * (item.Alicuota / item.Precio)) : 0m).ToString("n2", CultureInfo.InvariantCulture));
 
 #line default
 #line hidden
@@ -320,16 +320,16 @@ WriteAttributeValue("", 3237, item.Existencia, 3237, 20, false);
             {
                 // The first set of accumulators holds the plain totals, and the second holds the
                 // same figures with IGTF added. Both sets are filled in the same pass over Model.
-                decimal accumulatedAmountBs = decimal.Zero,
-                        accumulatedAmountUsd = decimal.Zero,
-                        accumulatedIvaBs = decimal.Zero,
-                        accumulatedTotalBs = decimal.Zero,
-                        accumulatedTotalUsd = decimal.Zero;
-                decimal accumulatedAmountBsIgtf = decimal.Zero,
-                        accumulatedAmountUsdIgtf = decimal.Zero,
-                        accumulatedIvaBsIgtf = decimal.Zero,
-                        accumulatedTotalBsIgtf = decimal.Zero,
-                        accumulatedTotalUsdIgtf = decimal.Zero;
+                decimal accumulatedAmountBs = 0m,
+                        accumulatedAmountUsd = 0m,
+                        accumulatedIvaBs = 0m,
+                        accumulatedTotalBs = 0m,
+                        accumulatedTotalUsd = 0m;
+                decimal accumulatedAmountBsIgtf = 0m,
+                        accumulatedAmountUsdIgtf = 0m,
+                        accumulatedIvaBsIgtf = 0m,
+                        accumulatedTotalBsIgtf = 0m,
+                        accumulatedTotalUsdIgtf = 0m;
                 // This multiplier adds 3%, so 100.00 becomes 103.00. It must stay in step with the
                 // "Totales IGTF (3%)" label written in the second footer row.
                 decimal igtfPercentage = 1.03m;
@@ -344,8 +344,8 @@ WriteAttributeValue("", 3237, item.Existencia, 3237, 20, false);
                         // The USD VAT is rounded to 2 decimals per item, half away from zero,
                         // before it is summed. A raw 0.125 becomes 0.13, so the footer USD total
                         // is a sum of rounded VAT amounts.
-                        decimal ivaUsd = item.Precio > decimal.Zero ?
-                            Math.Round(item.PrecioDolar * (item.Alicuota / item.Precio), 2, MidpointRounding.AwayFromZero) : decimal.Zero;
+                        decimal ivaUsd = item.Precio > 0m ?
+                            Math.Round(item.PrecioDolar * (item.Alicuota / item.Precio), 2, MidpointRounding.AwayFromZero) : 0m;
 
                         accumulatedAmountBs += item.Precio;
                         accumulatedAmountUsd += item.PrecioDolar;

@@ -55,16 +55,16 @@ namespace AspNetCoreGeneratedDocument
 #line 18 "D:\SelmeLio\Obvaria\SourceCode\Obvaria2020-Core\WebSiteObvaria-Core\WebSiteObvaria\Views\SocialMedia\_SocialMediaList.cshtml"
          if (Model.Count > 0)
         {
-            string xclras;
+            string labelClass;
 
             foreach (SocialMediaPharmacy objItem in Model)
             {
                 if (objItem.NameRed == "WHATSAPP")
                 {
-                    xclras = "label label-primary";
+                    labelClass = "label label-primary";
                 } else
                 {
-                    xclras = "label label-danger";
+                    labelClass = "label label-danger";
                 }
 
 #line default
@@ -74,7 +74,7 @@ namespace AspNetCoreGeneratedDocument
             BeginWriteAttribute("class", " class=\"", 730, "\"", 746, 1);
 #nullable restore
 #line 34 "D:\SelmeLio\Obvaria\SourceCode\Obvaria2020-Core\WebSiteObvaria-Core\WebSiteObvaria\Views\SocialMedia\_SocialMediaList.cshtml"
-WriteAttributeValue(" ", 738, xclras, 739, 7, false);
+WriteAttributeValue(" ", 738, labelClass, 739, 7, false);
 
 #line default
 #line hidden
